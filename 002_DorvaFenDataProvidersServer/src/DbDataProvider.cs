@@ -222,9 +222,13 @@ namespace DorvaFen.Data.Providers.Server
                         int channel = (int)result[1];
                         string dateStr = (string)result[2];
                         DateTime date = DateTime.ParseExact(dateStr, "yyyyMMddHHmmss", null);
-                        // Records whose lock is rejected keep their files and are excluded from
-                        // the delete. The same exclusions go into the delta condition.
-                        if (RecordAccessController.TryRecordLock(this, channel, date) == VehicleEditPermissionStatus.StatusReject)
+                        // Records locked for editing keep their files and are excluded from
+                        // the delete. The same exclusions go into the delta condition. A lock
+                        // taken here only for the check is released at once.
+                        var lockStatus = RecordAccessController.TryRecordLock(this, channel, date);
+                        if (lockStatus == VehicleEditPermissionStatus.Granted)
+                            RecordAccessController.ReleaseRecordLock(channel, date);
+                        if (lockStatus == VehicleEditPermissionStatus.Denied)
                             lockedVehiclesDates.Append(" and dt <> '" + dateStr + "'");
                         else
                         {

@@ -350,7 +350,7 @@ namespace DorvaFen.Remote.Interface.Server
 
             var msg = new InspectionEventResponse("0", DateTime.Now, evnt, result);
 
-            _logger.Info($"Send InspectionEventToClient (Guid: {evnt.Guid}, EntryDate: {evnt.DT}, Number:{evnt.VehicleInfo.PlateNumber}) to client: {clientId}");
+            _logger.Info($"Send InspectionEventToClient (Guid: {evnt?.Guid}, EntryDate: {evnt?.DT}, Number:{evnt?.VehicleInfo.PlateNumber}) to client: {clientId}");
 
             cl.SendMessageToClient(msg);
         }
@@ -602,11 +602,10 @@ namespace DorvaFen.Remote.Interface.Server
 
             //new client
             var newClient = new Client(GenerateId(), tcpClient);
-            newClient.StartListeningToClient();
+            _clients.Add(newClient);
             newClient.SubscribeToMessagesFromClient(ClientMessagesProcessing);
             newClient.ClientDisconnected += OnClientDisconnected;
-
-            _clients.Add(newClient);
+            newClient.StartListeningToClient();
         }
 
         #endregion

@@ -338,7 +338,7 @@ namespace DorvaFen.Core.Classes.Database
         /// known table holds a column whose "name,type,size" is not expected. Missing tables or
         /// columns are not detected. With no connection, all three are false.
         /// </summary>
-        public (bool, bool, bool) VerifyLocalDbStructure()
+        public (bool IsTableSetOk, bool IsStructureOk, bool HasSettingsTable) VerifyLocalDbStructure()
         {
             if (false == this.IsConnected) return (false, false, false);
 

@@ -177,7 +177,7 @@ namespace DorvaFen.Core.Classes.Database
 
             try
             {
-                FbConnection.CreateDatabase(connectionString, true);
+                FbConnection.CreateDatabase(connectionString, overwrite: true);
                 using (FirebirdDbHelper dbHelper = new FirebirdDbHelper())
                 {
                     if (!dbHelper.Init(settings, out errorMsg))
@@ -211,7 +211,7 @@ namespace DorvaFen.Core.Classes.Database
 
             try
             {
-                FbConnection.CreateDatabase(connectionString, true);
+                FbConnection.CreateDatabase(connectionString, overwrite: true);
                 using (FirebirdDbHelper dbHelper = new FirebirdDbHelper())
                 {
                     if (!dbHelper.Init(settings, out errorMsg))
@@ -242,7 +242,7 @@ namespace DorvaFen.Core.Classes.Database
 
             try
             {
-                FbConnection.CreateDatabase(connectionString, true);
+                FbConnection.CreateDatabase(connectionString, overwrite: true);
             }
             catch (Exception ex)
             {

@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using DorvaFen.Core.Attributes;
-using DorvaFen.Core.Classes.Configuration;
 using DorvaFen.Core.Classes.Inspection;
-using DorvaFen.Core.Classes.Providers;
 using DorvaFen.Core.Classes.Scenario;
 using DorvaFen.Core.Interfaces;
 using DorvaFen.Core.Interfaces.Providers;
@@ -275,7 +273,7 @@ namespace DorvaFen.Core.Classes.Helpers
 		/// </summary>
 		/// <param name="localizableObject"></param>
 		/// <returns></returns>
-		public static KeyValuePair<int, string> GetLocaleInformation(Enum localizableObject)
+		public static KeyValuePair<int, string> GetLocaleInformation(this Enum localizableObject)
 		{
 			// Reads the LocalName attribute whose Locale equals CurrentSystemLocale from the enum
 			// field named by ToString(). A combined flags value or an undefined number has no such

@@ -1,4 +1,3 @@
-using DorvaFen.Core.Classes.ParameterAbstracts;
 using DorvaFen.Core.Classes.Scenario;
 using System;
 using System.Collections.Generic;

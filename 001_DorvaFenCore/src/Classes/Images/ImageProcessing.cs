@@ -16,7 +16,7 @@ namespace DorvaFen.Core.Classes.Images
     {
         private static ILogger _logger = new NLogLogger(typeof(ImageProcessing).ToString());
 
-        public static void DrawRectanglesOnBitmap(Bitmap bmp, List<Rectangle> rectangles)
+        public static void DrawRectanglesOnBitmap(this Bitmap bmp, List<Rectangle> rectangles)
         {
             using (var g = Graphics.FromImage(bmp))
             {
@@ -759,7 +759,7 @@ namespace DorvaFen.Core.Classes.Images
         /// MP is also the fallback for unknown values. If crop is already set, no detection runs
         /// and only the crop is applied.
         /// </summary>
-        public static Image CropImage(Image src, ref CropResults crop, CropAlgo algo = CropAlgo.YP2)
+        public static Image CropImage(this Image src, ref CropResults crop, CropAlgo algo = CropAlgo.YP2)
         {
             CropImageDelegate func;
             switch (algo)
@@ -819,6 +819,14 @@ namespace DorvaFen.Core.Classes.Images
                 }
             }
             return bmp;
+        }
+
+        /// <summary>
+        /// A new bitmap of the image stretched to the size of <paramref name="reference"/>.
+        /// </summary>
+        public static Bitmap ScaleTo(this Bitmap image, Bitmap reference)
+        {
+            return new Bitmap(image, reference.Size);
         }
 
         /// <summary>

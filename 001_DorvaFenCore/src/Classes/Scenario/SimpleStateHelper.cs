@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using FirebirdSql.Data.FirebirdClient;
-using DorvaFen.Core.Classes.Data.Firebird;
 using DorvaFen.Core.Classes.Helpers;
-using DorvaFen.Core.Interfaces.Threading;
 using DorvaFen.Core.Interfaces.Scenario;
 using NLog;
 

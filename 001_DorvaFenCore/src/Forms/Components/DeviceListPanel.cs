@@ -89,7 +89,7 @@ namespace DorvaFen.Core.Forms.Components {
       if (args.AppInitializeArgs != null) {
         // The context menu works only for roles above Operator on a local system. OnNodeMouseClick
         // checks Enabled, so a disabled menu never opens.
-        hardwareContextMenu.Enabled = args.AppInitializeArgs.IdentityRole > UserRole.Operator && !args.AppInitializeArgs.IsSystemRemote;
+        hardwareContextMenu.Enabled = args.AppInitializeArgs.IdentityRole > Classes.Auth.Roles.Operator && !args.AppInitializeArgs.IsSystemRemote;
         toggleInspectionButton.Visible = !args.AppInitializeArgs.IsSystemRemote;
         viewPriorityGroupBox.Visible = !args.AppInitializeArgs.IsSystemRemote;
         // When remote, the hardware box takes all three rows, filling the space of the hidden

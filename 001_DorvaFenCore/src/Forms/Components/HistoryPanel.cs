@@ -553,9 +553,9 @@ namespace DorvaFen.Core.Forms.Components
             }
             else
             {
-                // The table is locked only while an inspection runs with hardware display
+                // The table is locked only while an inspection runs with live display
                 // priority.
-                historyTable.Enabled = !e.InspectionInProgress || e.DisplayPriority != DisplayPriority.Hardware;
+                historyTable.Enabled = !e.InspectionInProgress || e.DisplayPriority != DisplayPriority.Live;
             }
         }
 
@@ -906,7 +906,7 @@ namespace DorvaFen.Core.Forms.Components
             {
                 // An unchecked date picker sends DateTime.MinValue, meaning no time filter.
                 var eventArguments = new HistorySearchEventArgs(historySearchDTPicker.Checked ? historySearchDTPicker.Value : DateTime.MinValue,
-                    historySearchNumberField.Text, detectionsPresentCheckBox.Checked);
+                    historySearchNumberField.Text, detectionsPresentCheckBox.Checked, -1);
                 HistorySearchRequested?.Invoke(this, eventArguments);
             }
             else if (sender == resetHistorySearchButton)

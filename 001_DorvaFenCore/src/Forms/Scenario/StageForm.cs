@@ -124,7 +124,7 @@ namespace DorvaFen.Core.Forms.Scenario
 
             var layout = ScenarioControlFactory.CreateTableRowLayout(associatedElement, columnStyle);
 
-            var elementNameLabel = ScenarioControlFactory.CreateLabel(associatedElement.ToUiString(), "elementName");
+            var elementNameLabel = ScenarioControlFactory.CreateLabel(associatedElement.ToUiString(), "elementName", false);
             layout.Controls.Add(elementNameLabel, 0, 0);
 
             var editActionButton = ScenarioControlFactory.CreateControlButton("Изменить");

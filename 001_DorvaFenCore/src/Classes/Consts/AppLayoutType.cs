@@ -1,0 +1,11 @@
+namespace DorvaFen.Core.Classes.Consts
+{
+    /// <summary>
+    /// Arrangement of the application windows.
+    /// </summary>
+    public enum AppLayoutType
+    {
+        Classic,
+        Fullscreen
+    }
+}
