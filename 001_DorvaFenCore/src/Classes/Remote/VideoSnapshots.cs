@@ -294,7 +294,7 @@ namespace DorvaFen.Core.Classes.Remote
         /// Maps a frame index to the undercarriage part containing it: the 1-based index of the
         /// first split point above idx. With SplitPoints [100, 250], idx 120 gives part 2. A
         /// negative idx is returned as is, so the default prevIdx -1 never matches a real part. No
-        /// split points gives 0.
+        /// split points gives part 1, the whole image.
         /// </summary>
         private int GetBottomImagePartNumberFromFrameIndex(BottomImageMap map, int idx)
         {
@@ -316,7 +316,7 @@ namespace DorvaFen.Core.Classes.Remote
                 }
                 else
                 {
-                    part = 0;
+                    part = 1;
                 }
             }
             return part;
