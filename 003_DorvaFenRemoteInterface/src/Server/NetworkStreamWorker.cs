@@ -165,7 +165,8 @@ namespace DorvaFen.Remote.Interface.Server
         }
 
         /// <summary>
-        /// Waits through read timeouts: the link may be idle longer than the timeout.
+        /// Waits through read timeouts (reported as WouldBlock under Mono): the link may be idle
+        /// longer than the timeout.
         /// </summary>
         private void ReadExactly(byte[] buffer, int count)
         {
@@ -177,7 +178,7 @@ namespace DorvaFen.Remote.Interface.Server
                 {
                     read = _stream.Read(buffer, offset, count - offset);
                 }
-                catch (IOException e) when (!_disposed && e.InnerException is SocketException se && se.SocketErrorCode == SocketError.TimedOut)
+                catch (IOException e) when (!_disposed && e.InnerException is SocketException se && (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock))
                 {
                     continue;
                 }

@@ -21,7 +21,7 @@ namespace DorvaFen.Core.Classes.Database
         /// Adds ".fdb" only when the name lacks it, case-insensitively, the same path rule as
         /// GetConnectionString.
         /// </summary>
-        public bool DbFileExists => File.Exists(Directory + "\\" + LocalDbName + (LocalDbName.EndsWith(".fdb", StringComparison.InvariantCultureIgnoreCase) ? "" : ".fdb"));
+        public bool DbFileExists => File.Exists(Path.Combine(Directory, LocalDbName + (LocalDbName.EndsWith(".fdb", StringComparison.InvariantCultureIgnoreCase) ? "" : ".fdb")));
 
         public string GetConnectionString()
         {
@@ -32,7 +32,7 @@ namespace DorvaFen.Core.Classes.Database
             var settings = new FbConnectionStringBuilder
             {
                 Charset = "WIN1251",
-                Database = Directory + "\\" + LocalDbName + (LocalDbName.EndsWith(".fdb", StringComparison.InvariantCultureIgnoreCase) ? "" : ".fdb"),
+                Database = Path.Combine(Directory, LocalDbName + (LocalDbName.EndsWith(".fdb", StringComparison.InvariantCultureIgnoreCase) ? "" : ".fdb")),
                 ServerType = localCon ? FbServerType.Embedded : FbServerType.Default,
                 UserID = UserId,
                 Password = Password,

@@ -54,7 +54,7 @@ namespace DorvaFen.Core.Classes.Database
                 // Index files with a .map extension sit next to the recordings and are skipped.
                 if (recordFilePath.EndsWith(".map")) continue;
 
-                var fileNameParts = recordFilePath.Split('\\');
+                var fileNameParts = recordFilePath.Split('\\', '/');
                 var fileName = fileNameParts[fileNameParts.Length - 1];
 
                 // Example: "20200101120000_bottomVideo.rec" splits into 3 parts,

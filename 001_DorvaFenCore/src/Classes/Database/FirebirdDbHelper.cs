@@ -26,10 +26,20 @@ namespace DorvaFen.Core.Classes.Database
 
         private static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
 
+        /// <summary>
+        /// Null when the database holds no version.
+        /// </summary>
         public string ReadDbVersion()
         {
-            return Query("select SETTINGVALUE from SOFTWARESETTINGS where SETTINGNAME = @p0", "DbVersion")
-                .Select(row => row[0] as string).FirstOrDefault(v => !string.IsNullOrEmpty(v));
+            try
+            {
+                return Query("select SETTINGVALUE from SOFTWARESETTINGS where SETTINGNAME = @p0", "DbVersion")
+                    .Select(row => row[0] as string).FirstOrDefault(v => !string.IsNullOrEmpty(v));
+            }
+            catch (FbException)
+            {
+                return null;
+            }
         }
 
         /// <summary>
@@ -179,9 +189,11 @@ namespace DorvaFen.Core.Classes.Database
         public bool WriteInspectionEvent(string serverName, int channel, InspectionFinishedEventArgs args)
         {
             var splitted = !string.IsNullOrEmpty(args.BottomImageLeftFile) || !string.IsNullOrEmpty(args.BottomImageRightFile);
-            return Execute("insert into VEHICLES (SERVERNAME, CHANNEL, DT, PLATENUMBER, PLATENUMBERIMAGE, BOTTOMIMAGE, BOTTOMLEFTIMAGE, BOTTOMRIGHTIMAGE, SPLITTED, VIEWS, DIRECTION, VEHICLEIMAGE, GUID, CROPBEGIN, CROPEND) " +
-                           "values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
-                serverName, channel, args.DTStr, args.PlateNumber, args.PlateNumberImageFile, args.BottomImageFile, args.BottomImageLeftFile, args.BottomImageRightFile,
+            // The vehicle data is not known yet; its text columns start empty.
+            return Execute("insert into VEHICLES (SERVERNAME, CHANNEL, DT, PLATENUMBER, VENDOR, MODEL, OWNER, DRIVER, REGISTRATION, PLATENUMBERIMAGE, BOTTOMIMAGE, BOTTOMLEFTIMAGE, BOTTOMRIGHTIMAGE, " +
+                           "SPLITTED, VIEWS, DIRECTION, VEHICLEIMAGE, GUID, CROPBEGIN, CROPEND, TRAILERNUMBER) " +
+                           "values (@p0, @p1, @p2, @p3, @p4, @p4, @p4, @p4, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p4)",
+                serverName, channel, args.DTStr, args.PlateNumber, string.Empty, args.PlateNumberImageFile, args.BottomImageFile, args.BottomImageLeftFile, args.BottomImageRightFile,
                 splitted ? 1 : 0, JsonConvert.SerializeObject(args.Records), (int)args.Direction, args.VehicleImageFile, args.Guid,
                 args.BottomImageCrop.CropBegin, args.BottomImageCrop.CropEnd) > 0;
         }
@@ -300,11 +312,14 @@ namespace DorvaFen.Core.Classes.Database
             }
         }
 
+        /// <summary>
+        /// A missing text is stored as an empty string, as the readers of the tables expect.
+        /// </summary>
         private static FbCommand CreateCommand(string sql, FbConnection connection, FbTransaction transaction, object[] values)
         {
             var command = new FbCommand(sql, connection, transaction);
             for (var i = 0; i < values.Length; i++)
-                command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                command.Parameters.AddWithValue("@p" + i, values[i] ?? string.Empty);
             return command;
         }
 

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using DorvaFen.Core.Attributes;
+using DorvaFen.Core.Classes.Events.Hardware;
+using DorvaFen.Core.Classes.Events.Inspection;
+using DorvaFen.Core.Classes.Hardware;
+using DorvaFen.Core.Classes.Inspection;
+using DorvaFen.Core.Classes.Scenario;
+using DorvaFen.Core.Classes.Serialization;
+using DorvaFen.Core.Interfaces.Hardware;
+using DorvaFen.Core.Interfaces.Services;
+using DorvaFen.Core.Interfaces.Settings;
+
+namespace DorvaFen.Tests.Plugins
+{
+    /// <summary>
+    /// Parameters of <see cref="TestSensor"/>.
+    /// </summary>
+    [HardwareParameters(Guid = TestSensorParameters.Guid, Type = ObjectType.Sensor, SupportedHardwareTypes = new[] { typeof(TestSensor) })]
+    public class TestSensorParameters : IHardwareParameters
+    {
+        public const string Guid = "test-sensor-parameters";
+
+        [SerializableValue(0)]
+        [DisplayValue(ValueType = ParameterValueType.Integer)]
+        [LocalName(Locales.Ru, "Порог")]
+        public int Threshold { get; set; } = 10;
+
+        [SerializableValue(1)]
+        [DisplayValue(ValueType = ParameterValueType.String)]
+        [LocalName(Locales.Ru, "Адрес")]
+        public string Address { get; set; } = "127.0.0.1";
+    }
+
+    /// <summary>
+    /// A sensor whose state the test sets; it matches a required state when its signal agrees.
+    /// </summary>
+    [Hardware(Guid = TestSensor.Guid, Type = ObjectType.Sensor, Name = "Тестовый датчик")]
+    public class TestSensor : ISensor
+    {
+        public const string Guid = "test-sensor";
+
+        public event EventHandler<HardwareEventArgs> HardwareEvent;
+
+        public bool Signaled;
+        public IHardwareParameters Parameters;
+        public readonly List<(string, IExecutionParameter)> ExecutedServices = new List<(string, IExecutionParameter)>();
+
+        public IEnumerable<string> Services { get; set; } = new List<string>();
+        public bool IsMultiChannel => false;
+        public VehicleDirection Direction => VehicleDirection.Entry;
+
+        public bool Open() => true;
+        public void Close() { }
+        public bool IsConnected(IHardwareParameters parameters) => true;
+        public Task<bool> SetParameters(IHardwareParameters parameters) { Parameters = parameters; return Task.FromResult(true); }
+        public void Prepare(IServiceParameters parameters) { }
+        public void SetMilestone(DateTime dt, bool ignore) { }
+        public bool GetResults(InspectionFinishedEventArgs args) => true;
+        public void Clear() { }
+        public string GetAdditionalInfo() => "test";
+        public void ExecuteService(string serviceGuid, IExecutionParameter parameter) => ExecutedServices.Add((serviceGuid, parameter));
+        public bool StateMatchedWith(SensorState state) => state.Signaled == Signaled;
+
+        /// <summary>
+        /// Changes the signal and reports it as the device would.
+        /// </summary>
+        public void Signal(bool signaled)
+        {
+            Signaled = signaled;
+            HardwareEvent?.Invoke(this, new HardwareEventArgs { SensorEvent = new SensorStateChangedEventArgs() });
+        }
+    }
+}
