@@ -32,6 +32,8 @@ namespace DorvaFen.Core.Classes.Database
             var settings = new FbConnectionStringBuilder
             {
                 Charset = "WIN1251",
+                // A pooled connection left at exit makes the client's shutdown wait forever under Mono.
+                Pooling = false,
                 Database = Path.Combine(Directory, LocalDbName + (LocalDbName.EndsWith(".fdb", StringComparison.InvariantCultureIgnoreCase) ? "" : ".fdb")),
                 ServerType = localCon ? FbServerType.Embedded : FbServerType.Default,
                 UserID = UserId,
