@@ -9,6 +9,8 @@ using DorvaFen.Core.Classes.Inspection;
 using DorvaFen.Core.Classes.Scenario;
 using DorvaFen.Core.Classes.Serialization;
 using DorvaFen.Core.Interfaces.Hardware;
+using DorvaFen.Core.Interfaces.Scenario;
+using DorvaFen.Core.Services.ExecutionParameters;
 using DorvaFen.Core.Interfaces.Services;
 using DorvaFen.Core.Interfaces.Settings;
 
@@ -36,10 +38,21 @@ namespace DorvaFen.Tests.Plugins
     /// <summary>
     /// A sensor whose state the test sets; it matches a required state when its signal agrees.
     /// </summary>
-    [Hardware(Guid = TestSensor.Guid, Type = ObjectType.Sensor, Name = "Тестовый датчик")]
+    [Hardware(Guid = TestSensor.Guid, Type = ObjectType.Sensor, Name = "Тестовый датчик", ConditionParamsGuids = new[] { TestStateParameter.Guid })]
     public class TestSensor : ISensor
     {
         public const string Guid = "test-sensor";
+
+        /// <summary>
+        /// Every sensor made, in order, so a test can reach the one a device created.
+        /// </summary>
+        public static readonly List<TestSensor> Created = new List<TestSensor>();
+
+        public TestSensor()
+        {
+            lock (Created)
+                Created.Add(this);
+        }
 
         public event EventHandler<HardwareEventArgs> HardwareEvent;
 
@@ -47,7 +60,7 @@ namespace DorvaFen.Tests.Plugins
         public IHardwareParameters Parameters;
         public readonly List<(string, IExecutionParameter)> ExecutedServices = new List<(string, IExecutionParameter)>();
 
-        public IEnumerable<string> Services { get; set; } = new List<string>();
+        public IEnumerable<string> Services { get; set; } = new List<string> { TestLaunchService.Guid };
         public bool IsMultiChannel => false;
         public VehicleDirection Direction => VehicleDirection.Entry;
 
@@ -71,5 +84,28 @@ namespace DorvaFen.Tests.Plugins
             Signaled = signaled;
             HardwareEvent?.Invoke(this, new HardwareEventArgs { SensorEvent = new SensorStateChangedEventArgs() });
         }
+    }
+
+    /// <summary>
+    /// The on/off state a sensor condition checks.
+    /// </summary>
+    [ConditionParameter(Guid = TestStateParameter.Guid)]
+    public class TestStateParameter : IConditionParameter
+    {
+        public const string Guid = "test-state-parameter";
+
+        string IConditionParameter.Guid => Guid;
+        public CondParam Type => CondParam.State;
+        public CondParamType PropertyType => CondParamType.Enum;
+        public IEnumerable<CondParamValue> ParameterProperty => new[] { CondParamValue.None, CondParamValue.Active };
+    }
+
+    /// <summary>
+    /// A service of <see cref="TestSensor"/> started and stopped with a launch parameter.
+    /// </summary>
+    [Service(Guid = TestLaunchService.Guid, Description = "Запись", SupportedTargets = new[] { typeof(TestSensor) }, SupportedExecutionParameters = new[] { typeof(LaunchParameter) })]
+    public class TestLaunchService
+    {
+        public const string Guid = "test-launch-service";
     }
 }

@@ -58,9 +58,9 @@ namespace DorvaFen.Core.Classes.Helpers.Scenario
                     res = (obj as IDeviceScenarioObject)?.GetRealDeviceReference();
                 }
             }
-            // Consumes the closing "Target" tag for both the null and non-null cases, leaving the
-            // reader on the next sibling.
-            reader.ReadEndElement();
+            // Steps past the "Target" element, closing tag or empty, for both the null and
+            // non-null cases, leaving the reader on the next sibling.
+            reader.Read();
             return res;
         }
 
