@@ -142,7 +142,7 @@ namespace DorvaFen.Core.Forms.Scenario
                     var serializer = new XmlSerializer(typeof(Classes.Scenario.Scenario));
 
                     using (var fs = new FileStream(filename, FileMode.Open))
-                    using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+                    using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true }))
                     {
                         if (!(serializer.Deserialize(reader) is Classes.Scenario.Scenario scenario))
                         {

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DorvaFen.Tests.Ui
+{
+    /// <summary>
+    /// Drives modal windows: each step waits until the newest visible window is of its type, then
+    /// acts on it. Steps run on the UI thread from a timer, so a step may open the next dialog.
+    /// </summary>
+    internal sealed class UiScript
+    {
+        private readonly Queue<(Type Form, Action<Form> Act)> _steps = new Queue<(Type, Action<Form>)>();
+        private Exception _failure;
+
+        public UiScript On<T>(Action<T> act) where T : Form
+        {
+            _steps.Enqueue((typeof(T), form => act((T)form)));
+            return this;
+        }
+
+        /// <summary>
+        /// Shows the window modally and runs the steps; fails if a step fails or is never reached.
+        /// </summary>
+        public void Run(Form form)
+        {
+            var started = DateTime.Now;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    if (DateTime.Now - started > TestSupport.Timeout)
+                        CloseAll(new TimeoutException($"Step for {(_steps.Count > 0 ? _steps.Peek().Form.Name : "?")} never ran; open: {Newest()?.GetType().Name}"));
+                    if (_steps.Count == 0 || !(Newest() is Form top) || !_steps.Peek().Form.IsInstanceOfType(top))
+                        return;
+                    var step = _steps.Dequeue();
+                    // Run after the tick: a step that opens a dialog blocks, and the timer does not
+                    // fire while its own handler runs.
+                    top.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            step.Act(top);
+                        }
+                        catch (Exception ex)
+                        {
+                            CloseAll(ex);
+                        }
+                    }));
+                };
+                timer.Start();
+                form.ShowDialog();
+            }
+
+            if (_failure != null)
+                throw new Exception("UI step failed", _failure);
+            Assert.Empty(_steps);
+        }
+
+        /// <summary>
+        /// Answers the next open or save dialog with the given file.
+        /// </summary>
+        public UiScript OnFileDialog(string path)
+        {
+            _steps.Enqueue((typeof(CommonDialog).GetNestedType("DialogForm", System.Reflection.BindingFlags.NonPublic), form =>
+            {
+                All<ComboBox>(form).First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                All<Button>(form).First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            }));
+            return this;
+        }
+
+        private static Form Newest() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+
+        private void CloseAll(Exception ex)
+        {
+            _failure = _failure ?? ex;
+            _steps.Clear();
+            foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                form.Close();
+        }
+
+        /// <summary>
+        /// The control of the given name or text inside <paramref name="root"/>.
+        /// </summary>
+        public static T Find<T>(Control root, string nameOrText) where T : Control =>
+            All<T>(root).FirstOrDefault(c => c.Name == nameOrText || c.Text == nameOrText)
+            ?? throw new InvalidOperationException($"No {typeof(T).Name} '{nameOrText}' in {root.GetType().Name}");
+
+        public static IEnumerable<T> All<T>(Control root) where T : Control =>
+            root.Controls.Cast<Control>().SelectMany(c => (c is T t ? new[] { t } : new T[0]).Concat(All<T>(c)));
+
+        public static void Click(Control root, string nameOrText) => Find<Button>(root, nameOrText).PerformClick();
+    }
+}
