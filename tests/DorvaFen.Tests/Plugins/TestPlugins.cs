@@ -16,8 +16,14 @@ using DorvaFen.Core.Interfaces.Settings;
 
 namespace DorvaFen.Tests.Plugins
 {
+    public enum TestSensorMode
+    {
+        Normal,
+        Sensitive
+    }
+
     /// <summary>
-    /// Parameters of <see cref="TestSensor"/>.
+    /// Parameters of <see cref="TestSensor"/>, one of each kind a parameters panel edits.
     /// </summary>
     [HardwareParameters(Guid = TestSensorParameters.Guid, Type = ObjectType.Sensor, SupportedHardwareTypes = new[] { typeof(TestSensor) })]
     public class TestSensorParameters : IHardwareParameters
@@ -26,13 +32,40 @@ namespace DorvaFen.Tests.Plugins
 
         [SerializableValue(0)]
         [DisplayValue(ValueType = ParameterValueType.Integer)]
+        [ValueRange(1, 50)]
         [LocalName(Locales.Ru, "Порог")]
         public int Threshold { get; set; } = 10;
 
         [SerializableValue(1)]
+        [DisplayValue(ValueType = ParameterValueType.Integer, Strategy = DisplayStrategy.ToDropDown)]
+        [LocalName(Locales.Ru, "Режим")]
+        public TestSensorMode Mode { get; set; }
+
+        [SerializableValue(2)]
         [DisplayValue(ValueType = ParameterValueType.String)]
         [LocalName(Locales.Ru, "Адрес")]
         public string Address { get; set; } = "127.0.0.1";
+
+        [SerializableValue(3)]
+        [DisplayValue(ValueType = ParameterValueType.Float)]
+        [LocalName(Locales.Ru, "Усиление")]
+        public double Gain { get; set; } = 0.5;
+
+        [SerializableValue(4)]
+        [DisplayValue(ValueType = ParameterValueType.Filename)]
+        [AdditionalValueDescription("Калибровка (*.cal)|*.cal")]
+        [LocalName(Locales.Ru, "Калибровка")]
+        public string Calibration { get; set; } = string.Empty;
+
+        [SerializableValue(5)]
+        [DisplayValue(ValueType = ParameterValueType.Boolean)]
+        [LocalName(Locales.Ru, "Подогрев")]
+        public bool Heating { get; set; }
+
+        [SerializableValue(6)]
+        [DisplayValue(ValueType = ParameterValueType.ServicesList, Category = ParameterCategory.Services)]
+        [LocalName(Locales.Ru, "Сервисы")]
+        public List<string> Services { get; set; } = new List<string>();
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace DorvaFen.Tests.Ui
 {
     /// <summary>
-    /// Drives modal windows: each step waits until the newest visible window is of its type, then
+    /// Drives modal windows: each step waits until the newest visible window is of its exact type, then
     /// acts on it. Steps run on the UI thread from a timer, so a step may open the next dialog.
     /// </summary>
     internal sealed class UiScript
@@ -33,7 +33,7 @@ namespace DorvaFen.Tests.Ui
                 {
                     if (DateTime.Now - started > TestSupport.Timeout)
                         CloseAll(new TimeoutException($"Step for {(_steps.Count > 0 ? _steps.Peek().Form.Name : "?")} never ran; open: {Newest()?.GetType().Name}"));
-                    if (_steps.Count == 0 || !(Newest() is Form top) || !_steps.Peek().Form.IsInstanceOfType(top))
+                    if (_steps.Count == 0 || !(Newest() is Form top) || _steps.Peek().Form != top.GetType())
                         return;
                     var step = _steps.Dequeue();
                     // Run after the tick: a step that opens a dialog blocks, and the timer does not
@@ -72,6 +72,16 @@ namespace DorvaFen.Tests.Ui
             return this;
         }
 
+        /// <summary>
+        /// Answers the next message box with the button whose text holds <paramref name="answer"/>.
+        /// </summary>
+        public UiScript OnMessageBox(string answer)
+        {
+            _steps.Enqueue((typeof(MessageBox).GetNestedType("MessageBoxForm", System.Reflection.BindingFlags.NonPublic), form =>
+                All<Button>(form).First(b => b.Text.Replace("&", "").Contains(answer)).PerformClick()));
+            return this;
+        }
+
         private static Form Newest() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
 
         private void CloseAll(Exception ex)
@@ -93,5 +103,29 @@ namespace DorvaFen.Tests.Ui
             root.Controls.Cast<Control>().SelectMany(c => (c is T t ? new[] { t } : new T[0]).Concat(All<T>(c)));
 
         public static void Click(Control root, string nameOrText) => Find<Button>(root, nameOrText).PerformClick();
+
+        /// <summary>
+        /// A private field of a window, such as a menu that is not among its controls.
+        /// </summary>
+        public static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+
+        /// <summary>
+        /// A window that shows one panel.
+        /// </summary>
+        public static HostForm Host(Control panel, int width = 800, int height = 600)
+        {
+            var form = new HostForm { Width = width, Height = height };
+            panel.Dock = DockStyle.Fill;
+            form.Controls.Add(panel);
+            return form;
+        }
+    }
+
+    /// <summary>
+    /// The window a test shows a panel in.
+    /// </summary>
+    internal class HostForm : Form
+    {
     }
 }

@@ -169,6 +169,8 @@ namespace DorvaFen.Core.Forms.Components
         public AppSettingsPanel()
         {
             this.InitializeComponent();
+            // No saved window layout until the model says otherwise.
+            this.saveWindowsPositionButton.Tag = false;
         }
 
         /// <summary>
