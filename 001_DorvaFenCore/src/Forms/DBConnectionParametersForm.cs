@@ -51,7 +51,7 @@ namespace DorvaFen.Core.Forms
             // ArgumentOutOfRangeException.
             dbServerPortSpinner.Value = settings.Port;
             // Rejoins the two parts that GetSettings splits apart.
-            dbPathField.Text = settings.Directory + "\\" + settings.LocalDbName;
+            dbPathField.Text = Path.Combine(settings.Directory, settings.LocalDbName);
             usernameField.Text = settings.UserId;
             passwordField.Text = settings.Password;
         }

@@ -33,7 +33,7 @@ namespace DorvaFen.Core.Forms
             From = GetFromDateTime(),
             To = GetToDateTime(),
             PlateNumber = usePlateNumberFilterCheckBox.Checked ? plateNumberField.Text : string.Empty,
-            Direction = useDirectionFilterCheckBox.Checked ? (VehicleDirection)directionComboBox.SelectedIndex : VehicleDirection.None,
+            Direction = useDirectionFilterCheckBox.Checked ? (VehicleDirection)directionComboBox.SelectedIndex : VehicleDirection.Any,
         }, GetFormatter());
 
         #endregion

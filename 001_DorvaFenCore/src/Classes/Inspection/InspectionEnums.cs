@@ -16,8 +16,7 @@ namespace DorvaFen.Core.Classes.Inspection
         [LocalName(Locales.Ru, "Выезд")]
         Exit = 2,
         [LocalName(Locales.Ru, "Любое")]
-        Any = 3,
-        None = 4
+        Any = 3
     }
 
     /// <summary>
