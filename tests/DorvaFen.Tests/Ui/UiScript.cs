@@ -73,6 +73,16 @@ namespace DorvaFen.Tests.Ui
         }
 
         /// <summary>
+        /// Accepts the next folder dialog with the folder it starts in.
+        /// </summary>
+        public UiScript OnFolderDialog()
+        {
+            _steps.Enqueue((typeof(CommonDialog).GetNestedType("DialogForm", System.Reflection.BindingFlags.NonPublic), form =>
+                All<Button>(form).First(b => b.Text == "OK").PerformClick()));
+            return this;
+        }
+
+        /// <summary>
         /// Answers the next message box with the button whose text holds <paramref name="answer"/>.
         /// </summary>
         public UiScript OnMessageBox(string answer)
@@ -109,6 +119,12 @@ namespace DorvaFen.Tests.Ui
         /// </summary>
         public static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+
+        /// <summary>
+        /// Raises a control's event as input would, through its protected On... method.
+        /// </summary>
+        public static void Raise(Control control, string onEvent, EventArgs args) =>
+            control.GetType().GetMethod(onEvent, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { args });
 
         /// <summary>
         /// A window that shows one panel.

@@ -5,7 +5,7 @@ namespace DorvaFen.Core.Classes.Images
 {
   public class ZoomManager
   {
-    private const int ZOOM_STEP = 40;
+    public const int ZOOM_STEP = 40;
     private readonly PictureBox _area;
     private Image _originalImage;
     private Rectangle _resultingRect;
@@ -56,7 +56,7 @@ namespace DorvaFen.Core.Classes.Images
         }
 
         // X is clamped only at zero, and width may become zero or negative with many zoom-in
-        // clicks.
+        // clicks; BottomImagePanel stops zooming in before that.
         if (_resultingRect.X + _resultingRect.Width > _originalImage.Width)
         {
           _resultingRect.Width = _originalImage.Width - _resultingRect.X;

@@ -575,6 +575,8 @@ namespace DorvaFen.Core.Forms.Components
             // One wheel notch reports a Delta of 120, so 240 gives 2 turns and -120 gives -1.
             // Integer division turns a partial delta such as 60 into 0 turns.
             int turnsCount = e.Delta / 120;
+            // A zoom-in that would leave the view no width is ignored.
+            if(turnsCount > 0 && ZoomManager.CurrentZoomWidth <= turnsCount * ZoomManager.ZOOM_STEP) { return; }
             // Clamps a zoom-out so it stops at zero. For example, ZoomFactor 1 with -3 turns
             // becomes -1 turn, which lands on 0. If the factor is already 0, it is allowed to go
             // negative here and is reset below.

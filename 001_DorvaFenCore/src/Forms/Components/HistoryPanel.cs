@@ -625,6 +625,7 @@ namespace DorvaFen.Core.Forms.Components
         /// </summary>
         protected void EnableVehicleInfoEditFields()
         {
+            vehicleInfoLayoutPanel.SuspendLayout();
             vendorNameLabel.Visible = false;
             vendorNameField.Visible = true;
             vendorNameField.Text = vendorNameLabel.Text;
@@ -669,6 +670,7 @@ namespace DorvaFen.Core.Forms.Components
             vehicleInfoLayoutPanel.SetColumnSpan(directionComboBox, 2);
 
             editVehicleInfoCancelButton.Visible = true;
+            ResumeVehicleInfoLayout(true);
 
             editVehicleInfoButton.Text = "Сохранить";
         }
@@ -679,6 +681,7 @@ namespace DorvaFen.Core.Forms.Components
         /// </summary>
         protected void DisableVehicleInfoEditFields(bool cancel = false)
         {
+            vehicleInfoLayoutPanel.SuspendLayout();
             vendorNameField.Visible = false;
             vendorNameLabel.Visible = true;
             if (!cancel)
@@ -750,8 +753,24 @@ namespace DorvaFen.Core.Forms.Components
             vehicleInfoLayoutPanel.SetColumnSpan(directionLabel, 2);
 
             editVehicleInfoCancelButton.Visible = false;
+            ResumeVehicleInfoLayout(false);
 
             editVehicleInfoButton.Text = "Редактировать";
+        }
+
+        /// <summary>
+        /// Mono's table layout keeps hidden controls in their cells and fails on two in one cell, so
+        /// while editing each hidden label stands in the cell its field's span covers, and after it
+        /// spans its own and its field's again. Then the layout suspended for the swap resumes.
+        /// </summary>
+        private void ResumeVehicleInfoLayout(bool editing)
+        {
+            foreach (var label in new Control[] { vendorNameLabel, modelNameLabel, ownerNameLabel, driverNameLabel, plateNumberTextLabel, trailerNumberTextLabel, directionLabel })
+            {
+                vehicleInfoLayoutPanel.SetColumn(label, editing ? 2 : 1);
+                vehicleInfoLayoutPanel.SetColumnSpan(label, editing ? 1 : 2);
+            }
+            vehicleInfoLayoutPanel.ResumeLayout();
         }
         #endregion
 
@@ -1315,7 +1334,9 @@ namespace DorvaFen.Core.Forms.Components
             this.vehicleInfoLayoutPanel.Controls.Add(this.directionDescLabel, 0, 6);
             this.vehicleInfoLayoutPanel.Controls.Add(this.directionLabel, 1, 6);
             this.vehicleInfoLayoutPanel.Controls.Add(this.directionComboBox, 2, 6);
-            this.vehicleInfoLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            // Top, as in the search and train boxes: under Mono an auto-sized group box grows
+            // without end around a child that fills it.
+            this.vehicleInfoLayoutPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.vehicleInfoLayoutPanel.GrowStyle = System.Windows.Forms.TableLayoutPanelGrowStyle.FixedSize;
             this.vehicleInfoLayoutPanel.Location = new System.Drawing.Point(3, 16);
             this.vehicleInfoLayoutPanel.Name = "vehicleInfoLayoutPanel";
@@ -1700,7 +1721,7 @@ namespace DorvaFen.Core.Forms.Components
             this.historySearchTableLayoutPanel.Controls.Add(this.historySearchButton, 0, 5);
             this.historySearchTableLayoutPanel.Controls.Add(this.resetHistorySearchButton, 0, 6);
             this.historySearchTableLayoutPanel.Controls.Add(this.detectionsPresentCheckBox, 0, 4);
-            this.historySearchTableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.historySearchTableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.historySearchTableLayoutPanel.GrowStyle = System.Windows.Forms.TableLayoutPanelGrowStyle.FixedSize;
             this.historySearchTableLayoutPanel.Location = new System.Drawing.Point(3, 16);
             this.historySearchTableLayoutPanel.Margin = new System.Windows.Forms.Padding(0);
@@ -1825,7 +1846,7 @@ namespace DorvaFen.Core.Forms.Components
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.Controls.Add(this.label1, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.wagonCountLabel, 1, 0);
-            this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Top;
             this.tableLayoutPanel1.Location = new System.Drawing.Point(3, 16);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
             this.tableLayoutPanel1.Padding = new System.Windows.Forms.Padding(3);
