@@ -20,9 +20,10 @@ namespace DorvaFen.Tests
         public string PathOf(string name) => Path.Combine(Folder, name);
 
         /// <summary>
-        /// A view file of the given frames and its ".map", one record per frame, a second apart.
+        /// A view file of the given frames and its ".map", one record per frame, a second apart
+        /// unless told otherwise.
         /// </summary>
-        public string WriteView(string name, IList<byte[]> frames, DateTime start, bool compressed)
+        public string WriteView(string name, IList<byte[]> frames, DateTime start, bool compressed, double secondsApart = 1)
         {
             var path = PathOf(name);
             var map = new RecordMap();
@@ -30,7 +31,7 @@ namespace DorvaFen.Tests
             {
                 for (var i = 0; i < frames.Count; i++)
                 {
-                    map.Records.Add(new RecordInfo { RecordOffset = file.Position, RecordSize = frames[i].Length, RecordTime = start.AddSeconds(i).Ticks, RecordCompressed = compressed ? 1 : 0 });
+                    map.Records.Add(new RecordInfo { RecordOffset = file.Position, RecordSize = frames[i].Length, RecordTime = start.AddSeconds(i * secondsApart).Ticks, RecordCompressed = compressed ? 1 : 0 });
                     file.Write(frames[i], 0, frames[i].Length);
                 }
             }

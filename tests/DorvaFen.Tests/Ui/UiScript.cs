@@ -124,7 +124,7 @@ namespace DorvaFen.Tests.Ui
         /// Raises a control's event as input would, through its protected On... method.
         /// </summary>
         public static void Raise(Control control, string onEvent, EventArgs args) =>
-            control.GetType().GetMethod(onEvent, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { args });
+            control.GetType().GetMethod(onEvent, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
 
         /// <summary>
         /// A window that shows one panel.

@@ -42,7 +42,7 @@ namespace DorvaFen.Core.Classes.Inspection
                 TopLevel = true,
                 StartPosition = FormStartPosition.Manual,
                 Location = new Point(fs.X, fs.Y),
-                ClientSize = new Size(fs.Width, fs.Height),
+                Size = new Size(fs.Width, fs.Height),
                 Tag = fs.Id,
                 ShouldShown = fs.ShouldShown
             };

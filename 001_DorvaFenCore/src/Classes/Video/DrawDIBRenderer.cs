@@ -7,7 +7,9 @@ using System.Windows.Forms;
 namespace DorvaFen.Core.Classes.Video
 {
     /// <summary>
-    /// Draws raw bottom-up frames (as a DIB holds them) stretched over a control.
+    /// Draws raw bottom-up frames (as a DIB holds them) stretched over a control. The control's
+    /// child windows, such as an overlay, show the frame under their own drawing, as transparent
+    /// windows let it through on Windows.
     /// </summary>
     public class DrawDIBRenderer
     {
@@ -54,6 +56,15 @@ namespace DorvaFen.Core.Classes.Video
                 using (var graphics = _target.CreateGraphics())
                 {
                     graphics.DrawImage(_frame, _target.ClientRectangle);
+                }
+                foreach (Control child in _target.Controls)
+                {
+                    if (!child.Visible)
+                        continue;
+                    using (var graphics = child.CreateGraphics())
+                    {
+                        graphics.DrawImage(_frame, new Rectangle(-child.Left, -child.Top, _target.ClientSize.Width, _target.ClientSize.Height));
+                    }
                 }
             }
         }

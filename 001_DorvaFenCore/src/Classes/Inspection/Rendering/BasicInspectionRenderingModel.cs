@@ -182,8 +182,9 @@ namespace DorvaFen.Core.Classes.Inspection.Rendering
             {
               if (entry.Value.Equals(toFind) || entry.Value.Contains(toFind))
               {
-                // Add throws on a duplicate key if two numbers in one map both match.
+                // One matching number is enough to keep the entry.
                 filteredEntries.Add(pair.Key, pair.Value);
+                break;
               }
             }
           }
@@ -232,8 +233,7 @@ namespace DorvaFen.Core.Classes.Inspection.Rendering
       if (detection != null && detection.DetectedObjects.Count > 0)
       {
         var linked = new List<IDetectedObject>();
-        // Starts at index 1, so the first detected object is never added to a group.
-        for (var i = 1; i < detection.DetectedObjects.Count; i++)
+        for (var i = 0; i < detection.DetectedObjects.Count; i++)
         {
           var left = linked.Count > 0 ? linked[linked.Count - 1] : detection.DetectedObjects[i];
           var right = detection.DetectedObjects[i];
@@ -243,11 +243,11 @@ namespace DorvaFen.Core.Classes.Inspection.Rendering
           }
           else
           {
-            // The object that breaks a chain is dropped rather than starting the next group; with
-            // an empty group GetLinkedRectangle would index linked[0].
+            // The object that breaks a chain starts the next group.
             var rect = GetLinkedRectangle(linked);
             rectangles.Add(rect);
             linked.Clear();
+            linked.Add(right);
           }
         }
 
