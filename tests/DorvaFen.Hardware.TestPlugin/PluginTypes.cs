@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Threading.Tasks;
 using DorvaFen.Core.Attributes;
+using DorvaFen.Core.Classes.Serialization;
 using DorvaFen.Core.Classes.Events.Hardware;
 using DorvaFen.Core.Classes.Events.Inspection;
 using DorvaFen.Core.Classes.Scenario;
@@ -61,17 +62,56 @@ namespace DorvaFen.Hardware.TestPlugin
     {
     }
 
+    /// <summary>
+    /// Checks a reference by its mean brightness and compares two images cell by cell.
+    /// </summary>
     [ImageAnalyzer(Guid = "plugin-analyzer", Name = "Анализатор модуля")]
-    public class PluginAnalyzer : IImageAnalyzer
+    public class PluginAnalyzer : IImageAnalyzer, IImageComparer
     {
-        public void SetParameters(IImageAnalyzerParameters parameters) { }
-        public ImageAnalyzisConclusion AnalyzeImage(Bitmap image) => ImageAnalyzisConclusion.ImageIsValid;
+        private const int Cell = 16;
+        private PluginAnalyzerParameters _parameters = new PluginAnalyzerParameters();
+
+        public void SetParameters(IImageAnalyzerParameters parameters) => _parameters = parameters as PluginAnalyzerParameters ?? _parameters;
+
+        public ImageAnalyzisConclusion AnalyzeImage(Bitmap image)
+        {
+            var mean = Brightness(image, new Rectangle(Point.Empty, image.Size));
+            return mean < 0.15 ? ImageAnalyzisConclusion.ImageTooDark : mean > 0.85 ? ImageAnalyzisConclusion.ImageTooBright : ImageAnalyzisConclusion.ImageIsValid;
+        }
+
+        public List<Rectangle> CompareImages(Bitmap reference, ref Bitmap current, out ImageComparisonConclusion conclusion)
+        {
+            var zones = new List<Rectangle>();
+            for (var y = 0; y + Cell <= reference.Height; y += Cell)
+                for (var x = 0; x + Cell <= reference.Width; x += Cell)
+                {
+                    var cell = new Rectangle(x, y, Cell, Cell);
+                    if (Math.Abs(Brightness(reference, cell) - Brightness(current, cell)) > _parameters.Threshold)
+                        zones.Add(cell);
+                }
+            conclusion = zones.Count > 0 ? ImageComparisonConclusion.SuspiciousZonesDetected : ImageComparisonConclusion.NoSuspiciousZones;
+            return zones;
+        }
+
+        private static double Brightness(Bitmap image, Rectangle area)
+        {
+            double sum = 0;
+            for (var y = area.Top; y < area.Bottom; y += 2)
+                for (var x = area.Left; x < area.Right; x += 2)
+                    sum += image.GetPixel(x, y).GetBrightness();
+            return sum / ((area.Width + 1) / 2 * ((area.Height + 1) / 2));
+        }
     }
 
     [ImageAnalyzerParameters(Guid = "plugin-analyzer-parameters", SupportedAnalyzerTypes = new[] { typeof(PluginAnalyzer) })]
     public class PluginAnalyzerParameters : IImageAnalyzerParameters
     {
-        public void SetDefaults() { }
+        [SerializableValue(0)]
+        [DisplayValue(ValueType = ParameterValueType.Float)]
+        [LocalName(Locales.Ru, "Порог различия")]
+        public double Threshold { get; set; } = 0.2;
+
+        public void SetDefaults() => Threshold = 0.2;
     }
 
     [DbReportFormatter(Guid = "plugin-csv", Format = "CSV")]

@@ -40,7 +40,7 @@ namespace DorvaFen.Core.Forms
 		private bool _forceNext; //нужно для ручного запуска сравнения (кнопка "след. сравнение")
 
         private static readonly string _settingsPath = Application.StartupPath + "\\imagediff.json";
-        private static readonly string _comparisonDir = Application.StartupPath + "\\ComparisonResults";
+        private static readonly string _comparisonDir = Path.Combine(Application.StartupPath, "ComparisonResults");
 
         private WMPLib.WindowsMediaPlayer _player;
 
@@ -585,7 +585,7 @@ namespace DorvaFen.Core.Forms
 
                 // The file name is the object number followed by the local time to the second. Two
                 // results for the same number within one second overwrite each other.
-                img.Save(String.Format("{0}\\{1}_{2:dd_MM_yyyy_HH_mm_ss}.jpg", _comparisonDir, number, DateTime.Now), System.Drawing.Imaging.ImageFormat.Jpeg);
+                img.Save(Path.Combine(_comparisonDir, String.Format("{0}_{1:dd_MM_yyyy_HH_mm_ss}.jpg", number, DateTime.Now)), System.Drawing.Imaging.ImageFormat.Jpeg);
             }
         }
 

@@ -127,6 +127,21 @@ namespace DorvaFen.Tests.Ui
             control.GetType().GetMethod(onEvent, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
 
         /// <summary>
+        /// Lets the windows work until the condition holds; fails after the timeout.
+        /// </summary>
+        public static void Until(Func<bool> condition)
+        {
+            var started = DateTime.Now;
+            while (!condition())
+            {
+                if (DateTime.Now - started > TestSupport.Timeout)
+                    throw new TimeoutException("The windows never reached the expected state");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
         /// A window that shows one panel.
         /// </summary>
         public static HostForm Host(Control panel, int width = 800, int height = 600)
