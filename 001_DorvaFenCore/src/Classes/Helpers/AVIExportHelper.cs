@@ -44,7 +44,8 @@ namespace DorvaFen.Core.Classes.Helpers
             DateTime dateTime = source.InspectionDateTime;
             // Builds Year\Month\Day\HH_MM_SS under the export path, e.g. 2021\03\07\14_05_09, so
             // exports of different inspections land in separate folders.
-            String path = String.Format("{0}\\{1:D4}\\{2:D2}\\{3:D2}\\{4:D2}_{5:D2}_{6:D2}", expPath, dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
+            // The separators are the system's, since the photo is saved by GDI+, which maps none.
+            String path = String.Format("{0}\\{1:D4}\\{2:D2}\\{3:D2}\\{4:D2}_{5:D2}_{6:D2}", expPath, dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second).Replace('\\', Path.DirectorySeparatorChar);
 
             // CreateDirectory also creates missing parents and does nothing if the folder exists,
             // so re-exporting the same inspection reuses it.
@@ -65,8 +66,15 @@ namespace DorvaFen.Core.Classes.Helpers
 
         }
 
-        [DllImport("kernel32.dll", EntryPoint = "CopyMemory")]
-        private static extern void CopyMemory(IntPtr Destination, IntPtr Source, uint Length);
+        /// <summary>
+        /// Copies Length bytes from one unmanaged block to another.
+        /// </summary>
+        private static void CopyMemory(IntPtr Destination, IntPtr Source, uint Length)
+        {
+            var bytes = new byte[Length];
+            Marshal.Copy(Source, bytes, 0, bytes.Length);
+            Marshal.Copy(bytes, 0, Destination, bytes.Length);
+        }
 
         /// <summary>
         /// Copies the options field by field and duplicates the format and parameter blocks into
@@ -263,7 +271,7 @@ namespace DorvaFen.Core.Classes.Helpers
                         // распакуем его для сжатых записей и обработаем.
                         startRecord = map.Records[(int)(index + j)];
 
-                        using (MemoryStream ms = source.GetViewImage(helper.RecordId, (int)j))
+                        using (MemoryStream ms = source.GetViewImage(helper.RecordId, (int)(index + j)))
                         {
                             Bitmap curBitmap = DecodeFromStream(ms, startRecord.RecordCompressed != 0, decoder);
                             try
@@ -302,7 +310,7 @@ namespace DorvaFen.Core.Classes.Helpers
                 g.DrawImage(img, 0, 0, destBmp.Width, destBmp.Height);
             }
             // Сохраняем файл в формате JPEG.
-            destBmp.Save($@"{path}\bottom.jpg", ImageFormat.Jpeg);
+            destBmp.Save(Path.Combine(path, "bottom.jpg"), ImageFormat.Jpeg);
 
             tpp.SetTaskProgressValue((int)allFrames, true);
             // The callback is invoked asynchronously on yet another thread, so it must marshal any
