@@ -25,32 +25,29 @@ namespace DorvaFen.Tests.Forms
         [Fact]
         public void ATasksProgressRunsToItsEndAndItsRowCanBeRemoved()
         {
-            var owner = new HostForm();
+            // Shown without a modal host, which would disable the shared window that an earlier test made.
+            var host = new HostForm();
+            host.Show();
             var task = new TaskProgressPanel();
-            new UiScript()
-                .On<HostForm>(host =>
-                {
-                    var window = TasksProgressDisplayForm.GetInstance();
-                    window.ShowOnScreen(host);
-                    window.AddTaskProgressPanel(task);
-                    task.SetTaskDescription("Экспорт");
-                    task.SetTaskMaxProgressValue(3);
-                    task.IncTaskProgess(2);
-                    var remove = UiScript.Find<Button>(task, "removeTaskButton");
-                    Assert.False(remove.Enabled);
-                    task.IncTaskProgess(5);
-                    Assert.Equal(("Экспорт - выполнено", 3, true), (UiScript.Find<Label>(task, "taskDescriptionLabel").Text, UiScript.Find<ProgressBar>(task, "taskProgressBar").Value, remove.Enabled));
-                    Assert.True(window.Visible);
-                    remove.PerformClick();
-                    Assert.False(window.Visible);
+            var window = TasksProgressDisplayForm.GetInstance();
+            window.ShowOnScreen(null);
+            window.AddTaskProgressPanel(task);
+            task.SetTaskDescription("Экспорт");
+            task.SetTaskMaxProgressValue(3);
+            task.IncTaskProgess(2);
+            var remove = UiScript.Find<Button>(task, "removeTaskButton");
+            Assert.False(remove.Enabled);
+            task.IncTaskProgess(5);
+            Assert.Equal(("Экспорт - выполнено", 3, true), (UiScript.Find<Label>(task, "taskDescriptionLabel").Text, UiScript.Find<ProgressBar>(task, "taskProgressBar").Value, remove.Enabled));
+            Assert.True(window.Visible);
+            remove.PerformClick();
+            Assert.False(window.Visible);
 
-                    var bar = new SimpleProgressBar { Maximum = 10, Value = 4, ProgressColor = Color.Blue, Text = "4 из 10", Size = new Size(100, 20) };
-                    host.Controls.Add(bar);
-                    bar.Refresh();
-                    Assert.Equal((0, 10, 4, "4 из 10"), (bar.Minimum, bar.Maximum, bar.Value, bar.Text));
-                    host.Close();
-                })
-                .Run(owner);
+            var bar = new SimpleProgressBar { Maximum = 10, Value = 4, ProgressColor = Color.Blue, Text = "4 из 10", Size = new Size(100, 20) };
+            host.Controls.Add(bar);
+            bar.Refresh();
+            Assert.Equal((0, 10, 4, "4 из 10"), (bar.Minimum, bar.Maximum, bar.Value, bar.Text));
+            host.Close();
         }
 
         [Fact]

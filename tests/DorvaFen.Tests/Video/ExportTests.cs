@@ -66,15 +66,13 @@ namespace DorvaFen.Tests.Video
                 Assert.True(source.Initialize(data));
                 var finished = new ManualResetEventSlim();
 
-                new UiScript().On<HostForm>(host =>
-                {
-                    AVIExportHelper.StartSelectedRecordExport(host, new ExportRequestEventArgs { ExportPath = recording.Folder }, 0.5, source, () => finished.Set());
-                    UiScript.Until(() => finished.IsSet);
-                    var progress = UiScript.All<TaskProgressPanel>(TasksProgressDisplayForm.GetInstance()).Last();
-                    UiScript.Until(() => UiScript.All<Label>(progress).Any(l => l.Text.EndsWith(" - выполнено")));
-                    TasksProgressDisplayForm.GetInstance().Hide();
-                    host.Close();
-                }).Run(new HostForm());
+                // No owner and no modal host: the shared progress window outlives this test, as it
+                // does the program's windows.
+                AVIExportHelper.StartSelectedRecordExport(null, new ExportRequestEventArgs { ExportPath = recording.Folder }, 0.5, source, () => finished.Set());
+                UiScript.Until(() => finished.IsSet);
+                var progress = UiScript.All<TaskProgressPanel>(TasksProgressDisplayForm.GetInstance()).Last();
+                UiScript.Until(() => UiScript.All<Label>(progress).Any(l => l.Text.EndsWith(" - выполнено")));
+                UiScript.Click(progress, "removeTaskButton");
 
                 var folder = Path.Combine(recording.Folder, "2024", "03", "05", "10_20_30");
                 var bottom = ReadAvi(Path.Combine(folder, "video_1.avi"));
