@@ -23,7 +23,7 @@ namespace DorvaFen.Tests.Database
         private const string Server = "КПП";
         private static readonly DateTime T0 = new DateTime(2024, 3, 5, 10, 20, 30);
 
-        private static DbDataProvider CreateSite(TestDatabase db, bool writeDeltas = false, Action<FirebirdDbContext> onCreated = null)
+        internal static DbDataProvider CreateSite(TestDatabase db, bool writeDeltas = false, Action<FirebirdDbContext> onCreated = null)
         {
             Assert.True(FirebirdDbContext.GenerateLocalDb(db.Settings, onCreated, out var error), error);
             return DbDataProvider.Create(Server, db.Settings, false, writeDeltas);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using DorvaFen.Core.Classes.Database;
 using DorvaFen.Core.Classes.Events.GUI;
 using DorvaFen.Core.Classes.Events.Inspection;
 using DorvaFen.Core.Classes.Helpers;
@@ -88,12 +87,6 @@ namespace DorvaFen.Tests.Video
             }
         }
 
-        private static DbDataProvider Site(TestDatabase db)
-        {
-            Assert.True(FirebirdDbContext.GenerateLocalDb(db.Settings, null, out var error), error);
-            return DbDataProvider.Create("КПП", db.Settings);
-        }
-
         [Fact]
         public void ThePanelShowsRawAndCompressedFramesUnderItsOverlay()
         {
@@ -149,7 +142,7 @@ namespace DorvaFen.Tests.Video
             SoftwareSettingsManager.Settings = settings;
             var controller = new TestController();
             using (var db = new TestDatabase())
-            using (var provider = Site(db))
+            using (var provider = Database.DbDataProviderTests.CreateSite(db))
             {
                 try
                 {
@@ -199,7 +192,7 @@ namespace DorvaFen.Tests.Video
         public void TheModelRendersViewsFiltersEntriesAndMapsDetections()
         {
             using (var db = new TestDatabase())
-            using (var provider = Site(db))
+            using (var provider = Database.DbDataProviderTests.CreateSite(db))
             using (var recording = new TestRecording())
             using (var model = new TestModel(1, provider))
             {

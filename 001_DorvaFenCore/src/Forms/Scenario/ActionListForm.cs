@@ -54,33 +54,12 @@ namespace DorvaFen.Core.Forms.Scenario
             AcceptButton = _okButton;
             CancelButton = cancelButton;
 
-            _actionsController = new AssociationController<ScenarioAction, ActionSimpleForm>(this, actionsPanel.Controls, storage, CreateActionControl);
+            _actionsController = new AssociationController<ScenarioAction, ActionSimpleForm>(this, actionsPanel.Controls, storage);
+            _actionsController.CreateLayoutControlFunc = StageForm.GenerateLayoutFunc(_actionsController);
             _actionsController.ControlCollectionChanged += (s, a) => _okButton.Enabled = _actionsController.ControlCount > 0;
             addActionButton.Click += (s, a) => _actionsController.Add();
 
             _actionsController.InitializeFromCollection(existingList?.Actions);
-        }
-
-        private AssociableLayoutPanel<ScenarioAction> CreateActionControl(int index, ScenarioAction action)
-        {
-            var layout = ScenarioControlFactory.CreateTableRowLayout(action, new List<ColumnStyle>
-            {
-                new ColumnStyle(SizeType.Percent, 100),
-                new ColumnStyle(SizeType.Absolute, 100),
-                new ColumnStyle(SizeType.Absolute, 100)
-            });
-
-            layout.Controls.Add(ScenarioControlFactory.CreateLabel(action.ToUiString(), AssociationController<ScenarioAction, ActionSimpleForm>.PANEL_LABEL_NAME, false), 0, 0);
-
-            var editButton = ScenarioControlFactory.CreateControlButton("Изменить");
-            editButton.Click += (s, a) => _actionsController.Edit(layout);
-            layout.Controls.Add(editButton, 1, 0);
-
-            var removeButton = ScenarioControlFactory.CreateControlButton("Удалить");
-            removeButton.Click += (s, a) => _actionsController.Remove(layout);
-            layout.Controls.Add(removeButton, 2, 0);
-
-            return layout;
         }
 
         DialogResult IEditableForm<ScenarioActionList>.ShowDialog(IWin32Window owner)

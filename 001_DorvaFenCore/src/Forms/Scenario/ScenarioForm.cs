@@ -81,35 +81,14 @@ namespace DorvaFen.Core.Forms.Scenario
             AcceptButton = _okButton;
             CancelButton = cancelButton;
 
-            _stagesController = new AssociationController<ScenarioStage, StageForm>(this, _stagesPanel.Controls, storage, CreateStageControl);
+            _stagesController = new AssociationController<ScenarioStage, StageForm>(this, _stagesPanel.Controls, storage);
+            _stagesController.CreateLayoutControlFunc = StageForm.GenerateLayoutFunc(_stagesController);
             _stagesController.ControlCollectionChanged += ValidateForm;
             _nameTextBox.TextChanged += ValidateForm;
             addStageButton.Click += (s, a) => _stagesController.Add(new ScenarioStage { StageID = _stagesController.ControlCount });
 
             _stagesController.InitializeFromCollection(existingScenario?.Stages);
             ValidateForm(this, EventArgs.Empty);
-        }
-
-        private AssociableLayoutPanel<ScenarioStage> CreateStageControl(int index, ScenarioStage stage)
-        {
-            var layout = ScenarioControlFactory.CreateTableRowLayout(stage, new List<ColumnStyle>
-            {
-                new ColumnStyle(SizeType.Percent, 100),
-                new ColumnStyle(SizeType.Absolute, 100),
-                new ColumnStyle(SizeType.Absolute, 100)
-            });
-
-            layout.Controls.Add(ScenarioControlFactory.CreateLabel(stage.ToUiString(), AssociationController<ScenarioStage, StageForm>.PANEL_LABEL_NAME, false), 0, 0);
-
-            var editButton = ScenarioControlFactory.CreateControlButton("Изменить");
-            editButton.Click += (s, a) => _stagesController.Edit(layout);
-            layout.Controls.Add(editButton, 1, 0);
-
-            var removeButton = ScenarioControlFactory.CreateControlButton("Удалить");
-            removeButton.Click += (s, a) => _stagesController.Remove(layout);
-            layout.Controls.Add(removeButton, 2, 0);
-
-            return layout;
         }
 
         private void ValidateForm(object sender, EventArgs e)

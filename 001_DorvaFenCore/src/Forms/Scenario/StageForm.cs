@@ -97,7 +97,7 @@ namespace DorvaFen.Core.Forms.Scenario
             EditableElement = existingStage ?? new ScenarioStage();
         }
 
-        Func<int, TValue, AssociableLayoutPanel<TValue>> GenerateLayoutFunc<TValue, TForm>(AssociationController<TValue, TForm> controller, bool isRemoveRequired = true)
+        internal static Func<int, TValue, AssociableLayoutPanel<TValue>> GenerateLayoutFunc<TValue, TForm>(AssociationController<TValue, TForm> controller, bool isRemoveRequired = true)
             where TValue : class, IUiString
             where TForm : IEditableForm<TValue>
         {
@@ -105,7 +105,7 @@ namespace DorvaFen.Core.Forms.Scenario
             return (i, el) => CreateLayoutControl(el, controller, isRemoveRequired);
         }
 
-        AssociableLayoutPanel<TValue> CreateLayoutControl<TValue, TForm>(TValue associatedElement, AssociationController<TValue, TForm> controller, bool isRemoveRequired)
+        static AssociableLayoutPanel<TValue> CreateLayoutControl<TValue, TForm>(TValue associatedElement, AssociationController<TValue, TForm> controller, bool isRemoveRequired)
             where TValue : class, IUiString
             where TForm : IEditableForm<TValue>
         {
