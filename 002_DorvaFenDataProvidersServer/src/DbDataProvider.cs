@@ -139,6 +139,7 @@ namespace DorvaFen.Data.Providers.Server
                 delta.Driver = e.newVehicleInfo.Driver;
                 delta.Registration = e.newVehicleInfo.Registration;
                 delta.Direction = e.newVehicleInfo.Direction;
+                delta.TrailerNumber = e.newVehicleInfo.TrailerNumber;
                 _deltas.Add(delta);
             }
 

@@ -222,6 +222,7 @@ namespace DorvaFen.Tests.Database
                 site.WriteInspectionEvent(1, "Въезд", Inspection(T0.AddHours(1), "B222BB", "view.rec"));
                 var edit = new VehicleInfoEditEventArgs { DT = T0 };
                 edit.newVehicleInfo.PlateNumber = "K555KK";
+                edit.newVehicleInfo.TrailerNumber = "T0001";
                 site.UpdateVehicleInfo(1, edit, out _);
                 Assert.True(site.WriteCentralizedDbDeltas(Server));
 
@@ -240,8 +241,8 @@ namespace DorvaFen.Tests.Database
                 {
                     data.ServerName = Server;
                     Assert.True(central.ProcessDbDeltas(data));
-                    Assert.True(helper.ReadObjectArrayList("select SERVERNAME, PLATENUMBER, CHANNELNAME from VEHICLES order by DT", out var rows));
-                    Assert.Equal(new[] { (Server, "K555KK", "Въезд"), (Server, "B222BB", "Въезд") }, rows.Select(r => ((string)r[0], (string)r[1], (string)r[2])));
+                    Assert.True(helper.ReadObjectArrayList("select SERVERNAME, PLATENUMBER, CHANNELNAME, TRAILERNUMBER from VEHICLES order by DT", out var rows));
+                    Assert.Equal(new[] { (Server, "K555KK", "Въезд", "T0001"), (Server, "B222BB", "Въезд", "") }, rows.Select(r => ((string)r[0], (string)r[1], (string)r[2], r[3] as string)));
                 }
 
                 Assert.True(site.ClearCentralizedDbDeltas());
