@@ -190,7 +190,6 @@ namespace DorvaFen.Core.Forms
             dbServerAddressField.Text = "127.0.0.1";
 
             dbServerPortSpinner.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-            dbServerPortSpinner.AutoSize = true;
             dbServerPortSpinner.Location = new Point(380, 9);
             dbServerPortSpinner.Margin = new Padding(3, 8, 3, 3);
             dbServerPortSpinner.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });

@@ -40,6 +40,11 @@ namespace DorvaFen.Tests.Forms
                 var path = UiScript.All<TextBox>(form).First(t => t.Text.EndsWith("site"));
                 Assert.Equal(Path.Combine(db.Settings.Directory, "site"), path.Text);
                 Assert.Equal(db.Settings.Directory, form.GetSettings.Directory);
+                new UiScript().On<DBConnectionParametersForm>(dialog =>
+                {
+                    Assert.Equal(UiScript.Find<TextBox>(dialog, "dbServerAddressField").Height, UiScript.Find<NumericUpDown>(dialog, "dbServerPortSpinner").Height);
+                    dialog.Close();
+                }).Run(form);
 
                 path.Text = Path.Combine(db.Settings.Directory, "archive.fdb");
                 UiScript.Find<TextBox>(form, "dbServerAddressField").Text = "192.0.2.10";
