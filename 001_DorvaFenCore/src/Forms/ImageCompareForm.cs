@@ -309,9 +309,13 @@ namespace DorvaFen.Core.Forms
 
 							// Detected zones are drawn on the image turned by 90 degrees and then
 							// turned back. Their coordinates are therefore taken in the rotated
-							// frame.
+							// frame. They are drawn on a 32-bit copy: libgdiplus frees the pixels of
+							// a 24-bit bitmap twice when it turns one that a Graphics has drawn on.
 							if (queueElement.Item4 != null)
 							{
+								var decoded = curImg;
+								curImg = new Bitmap(decoded);
+								decoded.Dispose();
 								curImg.RotateFlip(RotateFlipType.Rotate90FlipNone);
 								curImg.DrawRectanglesOnBitmap(queueElement.Item4);
 								curImg.RotateFlip(RotateFlipType.Rotate270FlipNone);

@@ -73,7 +73,8 @@ namespace DorvaFen.Tests.Forms
 
                     new UiScript().On<HostForm>(host =>
                     {
-                        ImageCompareForm.AddNewComparisonTask(host, reference, Scene(true), false, null);
+                        // Detected zones are given in the frame turned by 90 degrees: (8, 120) there is (120, 87) here.
+                        ImageCompareForm.AddNewComparisonTask(host, reference, Scene(true), false, new List<Rectangle> { new Rectangle(8, 120, 24, 24), new Rectangle(60, 10, 20, 20) });
                         var form = Application.OpenForms.OfType<ImageCompareForm>().Single();
                         var result = UiScript.Field<Label>(form, "analyzisResultLabel");
                         var frame = UiScript.Field<GroupBox>(form, "currentImageGroupBox");
@@ -85,6 +86,8 @@ namespace DorvaFen.Tests.Forms
                         {
                             var zoneEdge = saved.GetPixel(64, 56);
                             Assert.True(zoneEdge.R > 120 && zoneEdge.R > 3 * zoneEdge.G, zoneEdge.ToString());
+                            var detectedEdge = saved.GetPixel(132, 87);
+                            Assert.True(detectedEdge.R > 120 && detectedEdge.R > 3 * detectedEdge.G, detectedEdge.ToString());
                         }
 
                         ImageCompareForm.AddNewComparisonTask(host, reference, Scene(false), false, null);
