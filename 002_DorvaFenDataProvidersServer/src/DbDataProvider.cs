@@ -235,7 +235,7 @@ namespace DorvaFen.Data.Providers.Server
                         {
                             int inspectionStatus = (int)result[13];
                             //Рентген карта (.map файл)
-                            string xRayDataSaveFile = (string)result[3];
+                            string xRayDataSaveFile = result[3] as string ?? string.Empty;
                             // Only a path ending in ".map" is deleted here. Each File.Delete below
                             // is wrapped on its own, so a missing or busy file does not stop the
                             // rest.
@@ -250,7 +250,7 @@ namespace DorvaFen.Data.Providers.Server
                             //Вырезанные изображения (верх, низ, бок) и их карты
                             for (int i = 0; i <= 2; i++)
                             {
-                                var image = (string)result[10 + i];
+                                var image = result[10 + i] as string;
                                 if (!string.IsNullOrEmpty(image))
                                 {
                                     //Изображение
@@ -268,7 +268,7 @@ namespace DorvaFen.Data.Providers.Server
                                 }
                             }
                             //Карты глазка
-                            var PeephVRangeFileNames = JsonConvert.DeserializeObject<Dictionary<int, string>>((string)result[14]);
+                            var PeephVRangeFileNames = JsonConvert.DeserializeObject<Dictionary<int, string>>(result[14] as string ?? string.Empty) ?? new Dictionary<int, string>();
                             foreach (var keyval in PeephVRangeFileNames)
                             {
                                 try
@@ -410,7 +410,7 @@ namespace DorvaFen.Data.Providers.Server
             if (data.FullData)
             {
                 string select = "select v.CHANNEL, v.DT, v.PLATENUMBER, v.VENDOR, v.MODEL, v.OWNER, v.DRIVER, v.REGISTRATION, v.DIRECTION, sd.CHANNELNAME from vehicles as v " +
-                                "left join SYSTEMDESCRIPTION as sd on v.SERVERNAME='" + EscapeSqlLiteral(_identifier) + "' and sd.CHANNEL = v.CHANNEL " +
+                                "left join SYSTEMDESCRIPTION as sd on sd.CHANNEL = v.CHANNEL where v.SERVERNAME='" + EscapeSqlLiteral(_identifier) + "' " +
                                 "order by v.dt";
                 if (_helper.ReadObjectArrayList(select, out List<object[]> reader))
                 {

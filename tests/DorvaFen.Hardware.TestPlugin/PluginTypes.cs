@@ -89,6 +89,12 @@ namespace DorvaFen.Hardware.TestPlugin
                     if (Math.Abs(Brightness(reference, cell) - Brightness(current, cell)) > _parameters.Threshold)
                         zones.Add(cell);
                 }
+            // Images that differ in every cell are not comparable at all, and have no zones.
+            if (zones.Count == (reference.Width / Cell) * (reference.Height / Cell))
+            {
+                conclusion = ImageComparisonConclusion.ImagesAreNotComparable;
+                return new List<Rectangle>();
+            }
             conclusion = zones.Count > 0 ? ImageComparisonConclusion.SuspiciousZonesDetected : ImageComparisonConclusion.NoSuspiciousZones;
             return zones;
         }

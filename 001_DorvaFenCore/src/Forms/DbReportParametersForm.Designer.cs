@@ -174,7 +174,7 @@ namespace DorvaFen.Core.Forms
             // 
             this.toDTPicker.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.timeFilterPanel.SetColumnSpan(this.toDTPicker, 2);
-            this.toDTPicker.CustomFormat = "dd.MM,yyyy HH:mm:ss";
+            this.toDTPicker.CustomFormat = "dd.MM.yyyy HH:mm:ss";
             this.toDTPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.toDTPicker.Location = new System.Drawing.Point(3, 69);
             this.toDTPicker.Name = "toDTPicker";
@@ -232,7 +232,7 @@ namespace DorvaFen.Core.Forms
             // 
             this.fromDTPicker.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.timeFilterPanel.SetColumnSpan(this.fromDTPicker, 2);
-            this.fromDTPicker.CustomFormat = "dd.MM,yyyy HH:mm:ss";
+            this.fromDTPicker.CustomFormat = "dd.MM.yyyy HH:mm:ss";
             this.fromDTPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.fromDTPicker.Location = new System.Drawing.Point(3, 49);
             this.fromDTPicker.Name = "fromDTPicker";

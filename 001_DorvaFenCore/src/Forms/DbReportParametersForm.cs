@@ -149,16 +149,22 @@ namespace DorvaFen.Core.Forms
 
             var (From, To) = _dbReportProvider.GetHistoryBounds(server, channel);
             // A default bound means there is no history for this server and channel, so the time
-            // filter is turned off.
+            // filter is turned off; history elsewhere turns it on again.
             if(From!=default && To != default)
             {
+                useTimeFilterCheckBox.Enabled = true;
+                // The bounds are first widened to all the pickers take, so no new bound crosses
+                // an old one.
+                fromDTPicker.MinDate = toDTPicker.MinDate = DateTimePicker.MinimumDateTime;
+                fromDTPicker.MaxDate = toDTPicker.MaxDate = DateTimePicker.MaximumDateTime;
                 // Keeps a one-minute gap so From stays before To. For history 10:00–12:00, From
-                // may be 10:00–11:59 and To 10:01–12:00.
+                // may be 10:00–11:59 and To 10:01–12:00. History shorter than a minute gives
+                // both pickers its whole span.
                 fromDTPicker.MinDate = From;
-                fromDTPicker.MaxDate = To.AddMinutes(-1);
+                fromDTPicker.MaxDate = To.AddMinutes(-1) < From ? To : To.AddMinutes(-1);
                 fromDTPicker.Value = fromDTPicker.MinDate;
 
-                toDTPicker.MinDate = From.AddMinutes(1);
+                toDTPicker.MinDate = From.AddMinutes(1) > To ? From : From.AddMinutes(1);
                 toDTPicker.MaxDate = To;
                 toDTPicker.Value = toDTPicker.MaxDate;
             }
@@ -206,7 +212,7 @@ namespace DorvaFen.Core.Forms
                 else
                 {
                     var serverList = _dbReportProvider.GetServerList();
-                    if (serverList != null)
+                    if (serverList != null && serverList.Any())
                     {
                         serverComboBox.Items.AddRange(serverList.ToArray());
                         serverComboBox.SelectedIndex = 0;
@@ -228,7 +234,9 @@ namespace DorvaFen.Core.Forms
                 else
                 {
                     var channelList = _dbReportProvider.GetChannelList(serverComboBox.Text);
-                    if (channelList != null)
+                    // The channels of the server chosen before are dropped.
+                    channelComboBox.Items.Clear();
+                    if (channelList != null && channelList.Any())
                     {
                         channelComboBox.Items.AddRange(channelList.ToArray());
                         channelComboBox.SelectedIndex = 0;
@@ -260,10 +268,11 @@ namespace DorvaFen.Core.Forms
 
         private void OnSelectedIndexChanged(object sender, EventArgs e)
         {
-            // A new server or channel selection changes the history bounds.
+            // A new server or channel selection changes the history bounds; a new server also
+            // changes the channels, which rebuilds them and then the bounds.
             if(sender == serverComboBox)
             {
-                InitializeHistoryBounds();
+                OnCheckedChanged(useChannelFilterCheckBox, null);
             }
             else if(sender == channelComboBox)
             {

@@ -166,8 +166,9 @@ namespace DorvaFen.Core.Forms
 
 				// _zones and firstEncounter still hold the outcome of the previously shown item,
 				// so the post-compare action of that result decides whether the next item starts.
+				// That item must be on screen first, as showing it may still change _zones.
 				// _forceNext starts as true, so the first item always runs.
-				if (queueElement != null && ((_forceNext)
+				if (queueElement != null && !_comparisonInProgress && ((_forceNext)
 					|| ((_zones.Count == 0) && AllowComparison(SoftwareSettingsManager.ImgCompare.PostCompareSettings.ActionOnNoDiff))
 					|| ((_zones.Count != 0) && AllowComparison(SoftwareSettingsManager.ImgCompare.PostCompareSettings.ActionOnDiff))
 					|| (firstEncounter && AllowComparison(SoftwareSettingsManager.ImgCompare.PostCompareSettings.ActionOnFirstEncounter))))
@@ -198,19 +199,21 @@ namespace DorvaFen.Core.Forms
 
 							// The current image is re-encoded as JPEG before comparison, so it
 							// carries the same compression as a reference stored by
-							// ReplaceReferenceWithCurrent.
+							// ReplaceReferenceWithCurrent. The decoded pixels are copied out, since
+							// the stream is disposed here.
 							using (var stream = new MemoryStream())
 							{
 								curImg.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
 
 								curImg.Dispose();
 
-								curImg = new Bitmap(stream);
+								using (var decoded = new Bitmap(stream))
+									curImg = new Bitmap(decoded);
 							}
 
+							_comparisonInProgress = true;
 							BeginInvoke(new MethodInvoker(() =>
 							{
-								_comparisonInProgress = true;
 								nextComparisonButton.Enabled = false;
 
 								numberField.Text = number;
@@ -321,15 +324,6 @@ namespace DorvaFen.Core.Forms
 								curImg.RotateFlip(RotateFlipType.Rotate270FlipNone);
 							}
 
-							BeginInvoke(new MethodInvoker(() =>
-							{
-								SetDisplayData(refImg, curImg, firstEncounter, labelImage, analyzerResult, analyzerSuggestion, operatorReaction, reactionText);
-
-								dialog.Close();
-
-								_comparisonInProgress = false;
-							}));
-
 							queueElement.Item2.Dispose();
 
 							if (_zones.Count > 0)
@@ -351,6 +345,17 @@ namespace DorvaFen.Core.Forms
 									PlayNotificationSound(SoftwareSettingsManager.ImgCompare.PostCompareSettings.SoundOnFirstEncounterNotificationFilename);
 								}
 							}
+
+							// Shown only now: the UI turns the image and may change _zones, so
+							// the sound and the saved result above are settled first.
+							BeginInvoke(new MethodInvoker(() =>
+							{
+								SetDisplayData(refImg, curImg, firstEncounter, labelImage, analyzerResult, analyzerSuggestion, operatorReaction, reactionText);
+
+								dialog.Close();
+
+								_comparisonInProgress = false;
+							}));
 						}
 					}
 					catch (Exception exc)
@@ -528,8 +533,8 @@ namespace DorvaFen.Core.Forms
 						};
 
 						// A pending replace offer counts as a difference, so the next item waits
-						// according to ActionOnDiff. This runs after the worker has already
-						// decided on sound and saving.
+						// according to ActionOnDiff. The worker has already decided on sound and
+						// saving, and waits for this before the next item.
 						_zones.Add(new Rectangle());
 
 						tableLayoutPanel3.Controls.Add(reactionButton);

@@ -143,6 +143,7 @@ namespace DorvaFen.Core.Forms
                 // Unhooked so a removed panel can no longer reset the current parameters.
                 _parametersPanel.SetDefaultParametersRequested -= OnSetDefaultParametersRequested;
                 imageAnalyzerParametersGroupBox.Controls.Remove(_parametersPanel);
+                _parametersPanel.Dispose();
                 
             }
         }

@@ -59,9 +59,9 @@ namespace DorvaFen.Core.Forms
                 }
             }
 
-            // Runs whether or not a folder was picked, so the saved path always ends with a
-            // backslash.
-            if (!protocolFolderField.Text.EndsWith("\\"))
+            // Runs whether or not a folder was picked, so a saved path always ends with a
+            // backslash; an empty one stays empty.
+            if (protocolFolderField.Text.Length > 0 && !protocolFolderField.Text.EndsWith("\\"))
             {
                 protocolFolderField.Text += "\\";
             }

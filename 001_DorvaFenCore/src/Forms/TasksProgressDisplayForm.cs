@@ -22,7 +22,8 @@ namespace DorvaFen.Core.Forms
         /// </summary>
         public static TasksProgressDisplayForm GetInstance()
         {
-            if (_instance == null)
+            // A window closed with its owner is disposed, and is replaced.
+            if (_instance == null || _instance.IsDisposed)
             {
                 _instance = new TasksProgressDisplayForm();
             }
@@ -118,6 +119,9 @@ namespace DorvaFen.Core.Forms
             {
                 e.Cancel = true;
                 Visible = false;
+                // The dropped panels no longer report their removal here.
+                foreach (TaskProgressPanel tpp in contentPanel.Controls)
+                    tpp.RemoveTask -= OnRemoveTask;
                 contentPanel.Controls.Clear();
                 contentPanel.RowCount = 1;
             }

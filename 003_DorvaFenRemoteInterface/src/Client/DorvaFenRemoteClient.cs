@@ -267,13 +267,14 @@ namespace DorvaFen.Remote.Interface.Client
 
                 try
                 {
-                    // If binding fails, the error is only logged and the loop below then fails on
-                    // the null client.
+                    // If binding fails, no try can be made, so the connection fails at once.
                     _client = new TcpClient(LocalEndPoint);
                 }
                 catch (Exception e)
                 {
                     _logger.Error("", e);
+                    OnConnectionFailed(e);
+                    return false;
                 }
 
                 _logger.Info($"Connecting to server IP: {ServerEndPoint.Address} and port: {ServerEndPoint.Port}");

@@ -67,12 +67,11 @@ namespace DorvaFen.Remote.Interface.Client
         }
 
         /// <summary>
-        /// Uses the reference hash, so entries that are Equals may still hash differently in hashed
-        /// collections.
+        /// Hashes the same two fields Equals compares, so equal entries land in the same bucket.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Address, Port).GetHashCode();
         }
 
         public override string ToString()

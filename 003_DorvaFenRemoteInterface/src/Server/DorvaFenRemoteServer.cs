@@ -577,6 +577,7 @@ namespace DorvaFen.Remote.Interface.Server
             {
                 client.Dispose();
             }
+            _clients.Clear();
         }
 
         /// <summary>
@@ -600,7 +601,8 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            //new client
+            //new client; lost clients from other end points are dropped
+            _clients.RemoveWhere(c => c.IsDisconnected);
             var newClient = new Client(GenerateId(), tcpClient);
             _clients.Add(newClient);
             newClient.SubscribeToMessagesFromClient(ClientMessagesProcessing);

@@ -102,5 +102,24 @@ namespace DorvaFen.Tests.Components
                 "navigation start", "navigation at 120", "navigation end", "set reference", "compare", "crop Left"
             }, raised.Where(r => r != "side Center").ToArray());
         }
+
+        [Fact]
+        public void AWorkersClearComesBeforeTheNextImageAndOldRecordsAreSearched()
+        {
+            var panel = new BottomImagePanel(new RenderGuiInitializeArgs { AppInitializeArgs = new AppInitializeArgs { VehicleType = TargetVehicleType.Train } });
+            panel.EnableRecordSearchButtonPressed += (s, e) => { e.FirstRecordDT = DateTime.Now.AddYears(-3); e.LastRecordDT = e.CurrentRecordDT = DateTime.Now.AddYears(-2); };
+            new UiScript().On<HostForm>(host =>
+            {
+                var area = panel.bottomViewImageArea;
+                panel.SetBottomImage(Filled(Color.Green), BottomImagePosition.Center);
+                System.Threading.Tasks.Task.Run(() => { panel.ClearData(this, EventArgs.Empty); panel.SetBottomImage(Filled(Color.Yellow), BottomImagePosition.Center); }).Wait();
+                UiScript.Until(() => area.Image != null && ((Bitmap)area.Image).GetPixel(5, 5).ToArgb() == Color.Yellow.ToArgb());
+
+                // Records years old: the date picker takes their bounds.
+                UiScript.Raise(UiScript.Field<ToggleButton>(panel, "enableRecordSearchButton"), "OnClick", EventArgs.Empty);
+                Assert.Equal(DateTime.Now.AddYears(-2).Date, UiScript.Field<DateTimePicker>(panel, "recordDTPicker").Value.Date);
+                host.Close();
+            }).Run(UiScript.Host(panel, 900, 600));
+        }
     }
 }

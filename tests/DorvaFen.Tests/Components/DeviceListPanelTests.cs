@@ -35,7 +35,8 @@ namespace DorvaFen.Tests.Components
             DeviceParametersUpdatedEventArgs updated = null;
             panel.InspectionStateChangeRequested += (s, e) => { requests.Add(e.RequestedState); e.RequestFulfilled = true; };
             panel.DisplayPriorityChanged += (s, e) => priorities.Add(e);
-            panel.DeviceParametersUpdateRequested += (s, e) => e.Device = device;
+            System.EventHandler<DeviceParametersUpdateRequestedEventArgs> giveDevice = (s, e) => e.Device = device;
+            panel.DeviceParametersUpdateRequested += giveDevice;
             panel.DeviceParametersUpdated += (s, e) => updated = e;
 
             new UiScript()
@@ -80,6 +81,15 @@ namespace DorvaFen.Tests.Components
                 .On<HostForm>(host =>
                 {
                     Assert.Same(sensor, updated.UpdatedDevice);
+                    // With no one to hand the device over, the dialog still closes cleanly.
+                    panel.DeviceParametersUpdateRequested -= giveDevice;
+                    updated = null;
+                    UiScript.Field<ToolStripMenuItem>(panel, "propertiesMenuItem").PerformClick();
+                })
+                .On<Form>(dialog => dialog.Close())
+                .On<HostForm>(host =>
+                {
+                    Assert.Same(sensor, updated.UpdatedDevice);
                     host.Close();
                 })
                 .Run(UiScript.Host(panel));
@@ -88,6 +98,10 @@ namespace DorvaFen.Tests.Components
             Assert.Same(sensor.Parameters, parameters);
             Assert.Equal((42, TestSensorMode.Sensitive, "10.0.0.7", 0.8, "/etc/sensor.cal", true), (parameters.Threshold, parameters.Mode, parameters.Address, parameters.Gain, parameters.Calibration, parameters.Heating));
             Assert.Equal(new[] { TestLaunchService.Guid }, parameters.Services.ToArray());
+
+            // Parameters of a device with no identifier show with no services to choose.
+            using (var unnamed = new HardwareParametersPanel(string.Empty, new TestSensorParameters(), Core.Attributes.ParameterVisibility.Runtime))
+                Assert.All(UiScript.All<ListBox>(unnamed), list => Assert.Empty(list.Items));
         }
     }
 }

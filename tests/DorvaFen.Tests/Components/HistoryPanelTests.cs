@@ -52,6 +52,10 @@ namespace DorvaFen.Tests.Components
 
                 panel.InspectionDataChanged(this, new InspectionDataEventArgs { Vendor = "Volvo", Model = "FH", PlateNumber = "A101AA", Direction = VehicleDirection.Exit });
                 Assert.Equal(new object[] { "A101AA", "Выезд" }, new[] { table.Rows[0].Cells[1].Value, table.Rows[0].Cells[2].Value });
+                // A record without a plate empties its cell, and the next data fills it again.
+                panel.InspectionDataChanged(this, new InspectionDataEventArgs { Direction = VehicleDirection.Exit });
+                panel.InspectionDataChanged(this, new InspectionDataEventArgs { PlateNumber = "A101AA", Direction = VehicleDirection.Exit });
+                Assert.Equal("A101AA", table.Rows[0].Cells[1].Value);
 
                 var editButton = UiScript.Find<Button>(panel, "editVehicleInfoButton");
                 editButton.PerformClick();

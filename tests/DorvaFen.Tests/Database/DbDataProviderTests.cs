@@ -12,7 +12,9 @@ using DorvaFen.Core.Classes.Inspection;
 using DorvaFen.Core.Classes.Remote;
 using DorvaFen.Core.Classes.Scenario;
 using DorvaFen.Core.Classes.Settings;
+using DorvaFen.Core.Classes.Helpers;
 using DorvaFen.Data.Providers.Server;
+using FirebirdSql.Data.FirebirdClient;
 using DorvaFen.Tests.Plugins;
 using Xunit;
 
@@ -70,6 +72,9 @@ namespace DorvaFen.Tests.Database
             using (var central = new TestDatabase())
             using (var empty = new TestDatabase())
             {
+                var remote = new FbConnectionStringBuilder(new DbConfigurationSettings { IsCentralizedDb = true, IsLocalDb = false, Server = "central.example", Port = 3051 }.GetConnectionString());
+                Assert.Equal(("central.example", 3051, FbServerType.Default), (remote.DataSource, remote.Port, remote.ServerType));
+
                 Assert.True(FirebirdDbContext.GenerateCentralDb(central.Settings, out _));
                 var error = Assert.Throws<DataProviderException>(() => DbDataProvider.Create(Server, central.Settings));
                 Assert.Equal(ErrorOnStage.DataProviderInitialization, error.Stage);
@@ -229,6 +234,20 @@ namespace DorvaFen.Tests.Database
                 var data = new CentralizedDbData();
                 Assert.True(site.ReadCentralizedDbDeltas(ref data));
                 Assert.Equal(new[] { DbOperation.WriteNewRecord, DbOperation.WriteNewRecord, DbOperation.UpdateVehicleInfo }, data.Deltas.Select(d => d.Operation).ToArray());
+
+                // A record of another server in the same file is neither this server's delta nor
+                // found by a plate of this server's.
+                using (var connection = new FbConnection(siteDb.Settings.GetConnectionString()))
+                using (var command = new FbCommand("insert into VEHICLES (SERVERNAME, CHANNEL, DT, PLATENUMBER) values (@server, 1, '20240305130000', @plate)", connection))
+                {
+                    connection.Open();
+                    command.Parameters.Add("@server", "Другой");
+                    command.Parameters.Add("@plate", "C'333CC");
+                    command.ExecuteNonQuery();
+                    command.Parameters.Clear();
+                    command.CommandText = "select SERVERNAME from VEHICLES" + new List<string> { "C'333CC", "X' OR 1=1 --" }.ToWhereSqlQuery("PLATENUMBER", command);
+                    Assert.Equal("Другой", command.ExecuteScalar());
+                }
 
                 var full = new CentralizedDbData { FullData = true };
                 Assert.True(site.ReadCentralizedDbDeltas(ref full));

@@ -45,11 +45,13 @@ namespace DorvaFen.Tests.Database
 
                 var source = new RecordingExecutioner();
                 source.Rows.Add(new object[] { 3, "20240101000000", "A'111AA", "Kamaz", "", "", "", "", "plate.bmp", "plate.rec", "bottom.data", DBNull.Value, "", "left.rec", "right.rec", "bottom.rec", 0 });
+                source.Rows.Add(new object[] { 4, "20240101000100", "", "", "", "", "", "", "", "", "bottom.data", "", "", "", "", "", DBNull.Value });
                 var moved = new RecordingExecutioner();
 
                 DbRecordTransferService.TransferRecords(source, moved);
 
-                var row = moved.Statements.Single();
+                Assert.Contains("'bottom.data', '', '', '0', ", moved.Statements[1]);
+                var row = moved.Statements.First();
                 Assert.StartsWith("insert into vehicles values(3, '20240101000000', 'A''111AA', 'Kamaz', ", row);
                 Assert.Contains("'plate.bmp', 'bottom.data', '', '', '0', ", row);
                 Assert.Contains("{\"0\":\"plate.rec\",\"1\":\"bottom.rec\",\"2\":\"left.rec\",\"3\":\"right.rec\"}", row);

@@ -115,6 +115,41 @@ namespace DorvaFen.Tests.Forms
         }
 
         [Fact]
+        public void AnOfferToReplaceTheReferenceHoldsTheNextComparison()
+        {
+            var settings = Configure();
+            settings.ImgCompare.AnalyzerSettings.LearnMode = true;
+            try
+            {
+                using (var recording = new TestRecording())
+                {
+                    var first = recording.PathOf("A123BC.jpg");
+                    var second = recording.PathOf("E456KX.jpg");
+                    Scene(false).Save(first, ImageFormat.Jpeg);
+                    Scene(false).Save(second, ImageFormat.Jpeg);
+                    new UiScript().On<HostForm>(host =>
+                    {
+                        ImageCompareForm.AddNewComparisonTask(host, first, Scene(false, 10), false, null);
+                        ImageCompareForm.AddNewComparisonTask(host, second, Scene(false), false, null);
+                        var form = Application.OpenForms.OfType<ImageCompareForm>().Single();
+                        var next = UiScript.Field<Button>(form, "nextComparisonButton");
+                        UiScript.Until(() => next.Enabled);
+                        System.Threading.Thread.Sleep(300);
+                        Application.DoEvents();
+                        Assert.Equal("A123BC", UiScript.Field<TextBox>(form, "numberField").Text);
+                        Assert.Equal(Color.Red, UiScript.Field<GroupBox>(form, "currentImageGroupBox").BackColor);
+                        form.Close();
+                        host.Close();
+                    }).Run(new HostForm());
+                }
+            }
+            finally
+            {
+                SoftwareSettingsManager.Settings = null;
+            }
+        }
+
+        [Fact]
         public void AFirstEncounterChecksTheReferenceAndDropsABadlyExposedOne()
         {
             Configure();

@@ -43,11 +43,27 @@ namespace DorvaFen.Tests.Forms
             remove.PerformClick();
             Assert.False(window.Visible);
 
+            // A row that ends after the user closed the window leaves the window's layout alone.
+            var late = new TaskProgressPanel();
+            window.AddTaskProgressPanel(late);
+            window.ShowOnScreen(null);
+            window.Close();
+            late.SetTaskMaxProgressValue(1);
+            late.IncTaskProgess(1);
+            UiScript.Find<Button>(late, "removeTaskButton").PerformClick();
+            Assert.Equal(1, UiScript.Field<TableLayoutPanel>(window, "contentPanel").RowCount);
+
             var bar = new SimpleProgressBar { Maximum = 10, Value = 4, ProgressColor = Color.Blue, Text = "4 из 10", Size = new Size(100, 20) };
             host.Controls.Add(bar);
             bar.Refresh();
             Assert.Equal((0, 10, 4, "4 из 10"), (bar.Minimum, bar.Maximum, bar.Value, bar.Text));
+
             host.Close();
+
+            // A window disposed by a close that is not the user's (its owner's, under Windows) is
+            // replaced by a new one.
+            window.Dispose();
+            Assert.False(TasksProgressDisplayForm.GetInstance().IsDisposed);
         }
 
         [Fact]

@@ -20,15 +20,22 @@ namespace DorvaFen.Tests.Forms
             public static readonly DateTime From = new DateTime(2024, 3, 1, 8, 0, 0);
             public readonly List<(string, string)> BoundsAsked = new List<(string, string)>();
 
+            /// <summary>
+            /// "КПП 3" has no history; "КПП 4" has half a minute of it, a year back.
+            /// </summary>
             public (DateTime From, DateTime To) GetHistoryBounds(string server, string channel)
             {
                 BoundsAsked.Add((server, channel));
+                if (server == "КПП 3")
+                    return (default, default);
+                if (server == "КПП 4")
+                    return (From.AddYears(-1), From.AddYears(-1).AddSeconds(30));
                 return (From, From.AddDays(server == "КПП 2" ? 2 : 10));
             }
 
-            public IEnumerable<string> GetServerList() => new[] { "КПП 1", "КПП 2" };
+            public IEnumerable<string> GetServerList() => new[] { "КПП 1", "КПП 2", "КПП 3", "КПП 4" };
 
-            public IEnumerable<string> GetChannelList(string server) => new[] { server + " въезд", server + " выезд" };
+            public IEnumerable<string> GetChannelList(string server) => server == "КПП 3" ? new string[0] : new[] { server + " въезд", server + " выезд" };
         }
 
         [Fact]
@@ -74,13 +81,28 @@ namespace DorvaFen.Tests.Forms
                     var to = UiScript.Find<DateTimePicker>(dialog, "toDTPicker");
                     Assert.Equal(ReportData.From.AddDays(10), to.Value);
 
-                    UiScript.Find<CheckBox>(dialog, "useServerFilterCheckBox").Checked = true;
-                    UiScript.Find<ComboBox>(dialog, "serverComboBox").SelectedIndex = 1;
+                    var useServer = UiScript.Find<CheckBox>(dialog, "useServerFilterCheckBox");
+                    var servers = UiScript.Find<ComboBox>(dialog, "serverComboBox");
+                    var channels = UiScript.Find<ComboBox>(dialog, "channelComboBox");
+                    var useTime = UiScript.Find<CheckBox>(dialog, "useTimeFilterCheckBox");
+                    useServer.Checked = true;
                     UiScript.Find<CheckBox>(dialog, "useChannelFilterCheckBox").Checked = true;
-                    Assert.Equal(new[] { "КПП 2 въезд", "КПП 2 выезд" }, UiScript.Find<ComboBox>(dialog, "channelComboBox").Items.Cast<string>());
+                    // Each server brings its own channels and bounds, even a short history long
+                    // past, or none; turning the server filter off and on lists the channels once.
+                    servers.SelectedIndex = 3;
+                    Assert.Equal(new[] { "КПП 4 въезд", "КПП 4 выезд" }, channels.Items.Cast<string>());
+                    Assert.Equal(ReportData.From.AddYears(-1).AddSeconds(30), to.MaxDate);
+                    servers.SelectedIndex = 2;
+                    Assert.Equal((0, false), (channels.Items.Count, useTime.Enabled));
+                    useServer.Checked = false;
+                    useServer.Checked = true;
+                    Assert.Equal(new[] { "КПП 1 въезд", "КПП 1 выезд" }, channels.Items.Cast<string>());
+                    Assert.True(useTime.Enabled);
+                    servers.SelectedIndex = 1;
+                    Assert.Equal(new[] { "КПП 2 въезд", "КПП 2 выезд" }, channels.Items.Cast<string>());
                     Assert.Equal(ReportData.From.AddDays(2), to.MaxDate);
 
-                    UiScript.Find<CheckBox>(dialog, "useTimeFilterCheckBox").Checked = true;
+                    useTime.Checked = true;
                     UiScript.Find<RadioButton>(dialog, "periodRadioButton").Checked = true;
                     UiScript.Find<DateTimePicker>(dialog, "fromDTPicker").Value = ReportData.From.AddHours(5);
                     UiScript.Find<CheckBox>(dialog, "useDirectionFilterCheckBox").Checked = true;

@@ -127,6 +127,9 @@ namespace DorvaFen.Tests.Images
                 Assert.Equal((72, 0), (parts[0].GetPixel(0, 0).R, parts[0].GetPixel(0, 9).R));
                 Assert.Equal((192, 80), (parts[1].GetPixel(3, 0).R, parts[1].GetPixel(3, 14).R));
                 Assert.Equal(200, parts[2].GetPixel(7, 4).R);
+                // Split points that are all multiples of 5000 cut nothing: any part is the whole scan.
+                var scan = recording.WriteBottomImage("long.data", 4, 10000, (x, y) => (byte)(y / 40), 5000);
+                Assert.Equal(10000, ImageReader.FromFile(scan, 2).Height);
 
                 var bmpPath = recording.PathOf("view.bmp");
                 parts[1].Save(bmpPath, System.Drawing.Imaging.ImageFormat.Bmp);

@@ -31,6 +31,29 @@ namespace DorvaFen.Tests.Plugins
 
             Assert.Equal("Камера", ObjectType.Camera.GetLocaleInformation().Value);
             Assert.Equal(VehicleDirection.Exit, ConfigurationManager.GetEnumValueByLocalizedName<VehicleDirection>("Выезд"));
+            Assert.Equal(TestSensorMode.Sensitive, ConfigurationManager.GetEnumValueByLocalizedName<TestSensorMode>("Чувствительный"));
+        }
+
+        [Fact]
+        public void AHardwareErrorReconnectsOnceAndAClosedDeviceStaysClosed()
+        {
+            var lost = new InspectionDevice(new HardwareDescriptor { Channel = 24, Guid = "absent", Id = 2 });
+            Assert.False(lost.Init().Result);
+            lost.Close();
+            Assert.Equal(DorvaFen.Core.Classes.Events.Hardware.DeviceConnectionState.DISCONNECTED, lost.ConnectionState);
+
+            var device = new InspectionDevice(new HardwareDescriptor { Channel = 24, Guid = TestSensor.Guid, Id = 1 });
+            Assert.True(device.Init().Result);
+            var sensor = TestSensor.Created.Last();
+            sensor.Fail();
+            sensor.Fail();
+            System.Threading.Thread.Sleep(2500);
+            Assert.Equal(2, sensor.Opened);
+
+            device.Close();
+            sensor.Fail();
+            System.Threading.Thread.Sleep(1500);
+            Assert.Equal(2, sensor.Opened);
         }
 
         [Fact]

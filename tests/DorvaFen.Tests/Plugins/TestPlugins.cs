@@ -19,6 +19,7 @@ namespace DorvaFen.Tests.Plugins
     public enum TestSensorMode
     {
         Normal,
+        [LocalName(Locales.Ru, "Чувствительный")]
         Sensitive
     }
 
@@ -90,6 +91,7 @@ namespace DorvaFen.Tests.Plugins
         public event EventHandler<HardwareEventArgs> HardwareEvent;
 
         public bool Signaled;
+        public int Opened;
         public IHardwareParameters Parameters;
         public readonly List<(string, IExecutionParameter)> ExecutedServices = new List<(string, IExecutionParameter)>();
 
@@ -97,7 +99,7 @@ namespace DorvaFen.Tests.Plugins
         public bool IsMultiChannel => false;
         public VehicleDirection Direction => VehicleDirection.Entry;
 
-        public bool Open() => true;
+        public bool Open() => ++Opened > 0;
         public void Close() { }
         public bool IsConnected(IHardwareParameters parameters) => true;
         public Task<bool> SetParameters(IHardwareParameters parameters) { Parameters = parameters; return Task.FromResult(true); }
@@ -117,6 +119,11 @@ namespace DorvaFen.Tests.Plugins
             Signaled = signaled;
             HardwareEvent?.Invoke(this, new HardwareEventArgs { SensorEvent = new SensorStateChangedEventArgs() });
         }
+
+        /// <summary>
+        /// Reports a hardware error as the device would.
+        /// </summary>
+        public void Fail() => HardwareEvent?.Invoke(this, new HardwareEventArgs { ErrorEvent = new ErrorEventArgs { Description = "test" } });
     }
 
     /// <summary>

@@ -76,6 +76,36 @@ namespace DorvaFen.Tests.Remote
             server.Stop();
         }
 
+        [Fact]
+        public void AClientThatCannotTakeItsLocalPortFailsToConnect()
+        {
+            var busy = new TcpListener(IPAddress.Any, TestSupport.FreePort());
+            busy.Start();
+            try
+            {
+                var client = new DorvaFenRemoteClient(new IPEndPoint(IPAddress.Loopback, TestSupport.FreePort()), (IPEndPoint)busy.LocalEndpoint);
+                var failed = new TaskCompletionSource<Exception>();
+                client.ConnectionFailed += (s, e) => failed.TrySetResult(e);
+                Assert.False(client.Connect().Result);
+                Assert.IsType<SocketException>(failed.Await());
+            }
+            finally
+            {
+                busy.Stop();
+            }
+        }
+
+        [Fact]
+        public void EqualServerEntriesAreOneEntryInASet()
+        {
+            var entries = new System.Collections.Generic.HashSet<ServerConnectionInfo>
+            {
+                new ServerConnectionInfo { Address = "10.0.0.5", Port = 46802 },
+                new ServerConnectionInfo { Address = "10.0.0.5", Port = 46802, Tip = "КПП 1" }
+            };
+            Assert.Single(entries);
+        }
+
         private static bool CanConnect(int port)
         {
             using (var tcp = new TcpClient())

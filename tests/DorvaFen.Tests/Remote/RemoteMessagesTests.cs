@@ -133,7 +133,39 @@ namespace DorvaFen.Tests.Remote
                     Assert.Equal(new byte[] { 7, 8 }, snapshots.CameraSnapshots[2]);
                     Assert.Equal(54 + 8 * 4 * 3, snapshots.BottomImage.Length);
                 }
+
+                // A frame past the last split point gets the last band of the underside.
+                var scan = data.BottomImage;
+                data.BottomImage = recording.WriteBottomImage("split.data", 8, 4, (x, y) => (byte)(y * 10), 2);
+                Assert.Equal(20, VideoSnapshots.CreateSnapshotFromInspectionEvent(data, 3).BottomImage[54]);
+
+                // From a data source, a centre image turned into JPEG still comes with both side strips.
+                data.BottomImage = recording.PathOf("bottom.bmp");
+                using (var image = new System.Drawing.Bitmap(8, 4))
+                    image.Save(data.BottomImage, System.Drawing.Imaging.ImageFormat.Bmp);
+                File.Copy(scan + ".map", data.BottomImage + ".map");
+                var source = new Video.TestInspection();
+                Assert.True(source.Initialize(data));
+                var fromSource = VideoSnapshots.CreateSnapshotFromSource(source, 0, -1, -1, 2);
+                Assert.Equal((0xFF, 0xD8), (fromSource.BottomImage[0], fromSource.BottomImage[1]));
+                Assert.Equal(File.ReadAllBytes(data.BottomImage), fromSource.BottomLeftImage);
+                Assert.Equal(File.ReadAllBytes(data.BottomImage), fromSource.BottomRightImage);
             }
+        }
+
+        public class Names : Core.Classes.Serialization.IBinarySerializable
+        {
+            [Core.Classes.Serialization.SerializableValue(0)]
+            public List<string> Items { get; set; } = new List<string>();
+        }
+
+        [Fact]
+        public void AStringListWithAnEmptyEntryIsSerialized()
+        {
+            var serializer = new Core.Classes.Serialization.BinarySerializer<Names>();
+            var stream = new MemoryStream();
+            serializer.SerializeData(new Names { Items = { "a", null } }, ref stream);
+            Assert.Equal(new[] { "a", "" }, serializer.DeserializeData(stream.ToArray()).Items);
         }
 
         [Fact]

@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DorvaFen.Core.Attributes;
 using DorvaFen.Core.Classes.Scenario;
 using DorvaFen.Core.Forms.Scenario;
+using DorvaFen.Core.Forms.Scenario.Helpers;
+using DorvaFen.Core.Interfaces.Services;
 using DorvaFen.Core.Services.ExecutionParameters;
 using DorvaFen.Tests.Plugins;
 using DorvaFen.Tests.Ui;
@@ -13,6 +17,17 @@ namespace DorvaFen.Tests.Scenario
 {
     public class ScenarioEditorTests
     {
+        /// <summary>
+        /// An execution parameter whose type and property carry no local name.
+        /// </summary>
+        public class UnnamedPulse : IExecutionParameter
+        {
+            [DisplayValue(ValueType = ParameterValueType.Boolean)]
+            public bool Strong { get; set; }
+
+            public string ToUiString() => "Pulse";
+        }
+
         /// <summary>
         /// Fills the condition dialog with one "signalled" state of the first device.
         /// </summary>
@@ -79,6 +94,53 @@ namespace DorvaFen.Tests.Scenario
             var action = stage.StageStartActions.Single();
             Assert.Equal(TestLaunchService.Guid, action.ServiceGuid);
             Assert.IsType<LaunchParameter>(action.Parameter);
+        }
+
+        [Fact]
+        public void ParametersWithoutLocalNamesShowTheirOwnNames()
+        {
+            var panel = ScenarioControlFactory.CreateExecutionParametersPanel(new[] { typeof(UnnamedPulse) }, null, (s, e) => { }, out _);
+            Assert.Equal(("UnnamedPulse", "Strong"), (UiScript.All<RadioButton>(panel).Single().Text, UiScript.All<Label>(panel).Single().Text));
+        }
+
+        [Fact]
+        public void TheManagerClosesWithoutDevicesAndDeletesFilesOnlyWhenSaved()
+        {
+            var result = DialogResult.None;
+            new UiScript()
+                .On<HostForm>(host =>
+                {
+                    var empty = new ScenarioManagerForm(98, new List<ScenarioClass>());
+                    Assert.False(empty.IsDisposed);
+                    result = empty.ShowDialog(host);
+                    host.Close();
+                })
+                .OnMessageBox("OK")
+                .Run(new HostForm());
+            Assert.Equal(DialogResult.Cancel, result);
+
+            TestDevices.Sensor(14, 1);
+            var folder = Path.Combine(Application.StartupPath, "Scenarios");
+            var file = Path.Combine(folder, "Удаляемый.xml");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(file, string.Empty);
+            try
+            {
+                foreach (var (button, kept) in new[] { ("cancelButton", true), ("saveButton", false) })
+                {
+                    var manager = new ScenarioManagerForm(14, new List<ScenarioClass> { new ScenarioClass { Name = "Удаляемый", SystemId = 14 } });
+                    new UiScript().On<ScenarioManagerForm>(form =>
+                    {
+                        UiScript.Click(form, "Удалить");
+                        UiScript.Click(form, button);
+                    }).Run(manager);
+                    Assert.Equal(kept, File.Exists(file));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

@@ -75,6 +75,29 @@ namespace DorvaFen.Tests.Scenario
             Assert.True(result.IsScenarioCompletionSuccessful);
             Assert.Equal(new[] { 0, 1 }, result.StageCompletionDetails.Keys.OrderBy(k => k));
             Assert.Equal(ScenarioState.Idle, scenario.ScenarioState);
+
+            // A finished scenario runs again, with results of its own; both sensors are still
+            // signalled, so its first stage starts at once.
+            scenario.Enable();
+            Assert.Equal(ScenarioState.StageInProgress, scenario.ScenarioState);
+            first.Signal(false);
+            first.Signal(true);
+            Assert.Equal(new[] { 0, 1 }, completed.Take().StageCompletionDetails.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { 0, 1 }, result.StageCompletionDetails.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void ARestartedCountdownFinishesOnceFromItsLastStart()
+        {
+            var timer = new ConditionSatisfactionTimer(true, 1);
+            var finished = new BlockingQueue<string>();
+            timer.StartCountdown(() => finished.Add("first"));
+            System.Threading.Thread.Sleep(500);
+            timer.StartCountdown(() => finished.Add("second"));
+
+            Assert.Equal("second", finished.Take());
+            Assert.True(timer.Elapsed);
+            Assert.False(finished.TryTake(TimeSpan.FromMilliseconds(700), out _));
         }
 
         [Fact]

@@ -84,7 +84,8 @@ namespace DorvaFen.Tests.Video
 
                 var side = ReadAvi(Path.Combine(folder, "video_2.avi"));
                 Assert.Equal(new[] { 0, 1, 2, 3, 4 }, side.Frames.Select(Step));
-                Assert.Equal((int)(5 / ((first + bottom.Frames.Count) * 0.05)), side.Rate);
+                // Five frames over the side camera's own second.
+                Assert.Equal(5, side.Rate);
 
                 using (var photo = Image.FromFile(Path.Combine(folder, "bottom.jpg")))
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DorvaFen.Core.Classes.Events.GUI;
@@ -90,7 +91,7 @@ namespace DorvaFen.Tests.Video
         [Fact]
         public void ThePanelShowsRawAndCompressedFramesUnderItsOverlay()
         {
-            var panel = new TORBETORRenderingPanel { AllowExternalFrame = true, OverlayPanelEnabled = true };
+            var panel = new TORBETORRenderingPanel { OverlayPanelEnabled = true };
             new UiScript().On<HostForm>(host =>
             {
                 panel.InitRenderingResources();
@@ -227,6 +228,18 @@ namespace DorvaFen.Tests.Video
                 };
                 Assert.Equal(new[] { T0, T0.AddHours(2) }, model.ByNumber("*12*", entries).Keys.ToArray());
                 Assert.Same(entries, model.ByNumber("", entries));
+
+                // A numbers map cut inside its last number keeps its whole records only, and a
+                // helper's copy keeps the numbers when the original clears its maps.
+                var whole = File.ReadAllBytes(recording.PathOf("numbers.map"));
+                var cut = RecordMap.ReadFromStream(new MemoryStream(whole, 0, whole.Length - 2));
+                Assert.Equal(2u, cut.RecordsCount);
+                Assert.Equal(new[] { "K1234", "K1290" }, RecordMapHelper.ConvertNumbersMap(cut).Values);
+                var helper = new RecordMapHelper();
+                RecordMap.ReadFromFile(recording.PathOf("numbers.map"), helper.GetRecordMap(1));
+                var copy = new RecordMapHelper(helper);
+                helper.ClearRecordMaps();
+                Assert.Equal(new[] { "K1234", "K1290", "M5678" }, RecordMapHelper.ConvertNumbersMap(copy[1]).Values);
 
                 foreach (var (dt, plate, bottom) in new[] { (T0, "A123BC", "a.bmp"), (T0.AddHours(1), "B456CD", "b.bmp") })
                 {

@@ -25,9 +25,9 @@ namespace DorvaFen.Core.Classes.Database
 
         public string GetConnectionString()
         {
-            // Only a settings object that is both local and centralized uses the server; every
+            // Only a centralized database that is not local is reached through the server; every
             // other combination uses the embedded engine at the default port.
-            bool localCon = !IsLocalDb || !IsCentralizedDb;
+            bool localCon = IsLocalDb || !IsCentralizedDb;
 
             var settings = new FbConnectionStringBuilder
             {

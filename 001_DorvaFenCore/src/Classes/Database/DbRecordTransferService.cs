@@ -189,8 +189,8 @@ namespace DorvaFen.Core.Classes.Database
                 var leftView = ConvertHelper.CastString(res[13]);
                 var rightView = ConvertHelper.CastString(res[14]);
                 var bottomView = ConvertHelper.CastString(res[15]);
-                // A null flag counts as not split, because null != 0 is true only for a value.
-                var isBottomImageSplitted = ConvertHelper.Cast<int>(res[16]) != 0;
+                // A null flag counts as not split.
+                var isBottomImageSplitted = (ConvertHelper.Cast<int>(res[16]) ?? 0) != 0;
 
                 var incomeInspectionData = new
                 {

@@ -216,10 +216,10 @@ namespace DorvaFen.Core.Classes.Helpers
                 startRecord = helper.FirstRecord;
                 var index = map.GetRecordNumber(startRecord);
                 var dt1 = new DateTime(startRecord.RecordTime);
-                var dt2 = new DateTime(endRecord.RecordTime);
+                var dt2 = new DateTime(helper.LastRecord.RecordTime);
                 // The bottom camera is always written at 50 fps. The others derive a rate from
-                // their frame count over a span that always ends at the bottom camera's end
-                // record, e.g. 600 frames over 20 s give 30 fps.
+                // their frame count over their own first-to-last span, e.g. 600 frames over 20 s
+                // give 30 fps.
                 int fps = helper.RecordId == botId ? 50 : (int)((double)helper.FrameCount / (dt2 - dt1).TotalSeconds);
                 var filename = $@"{path}\video_{helper.RecordId}.avi";
                 // An existing file from an earlier export of the same inspection is replaced.
@@ -261,6 +261,10 @@ namespace DorvaFen.Core.Classes.Helpers
                         tpp.SetTaskProgressValue((int)allFrames, false);
                         return;
                     }
+                    finally
+                    {
+                        curBitmap?.Dispose();
+                    }
                 }
                 // Starts at 1 because the first frame was already used to create the stream.
                 for (uint j = 1; j < helper.FrameCount; j++)
@@ -284,6 +288,7 @@ namespace DorvaFen.Core.Classes.Helpers
                             {
                                 _logger.Error("", ecx);
                             }
+                            curBitmap?.Dispose();
 
                             // Операция сохранения файла выполняется синхронно так, что при сохранении
                             // следующий фрейм добавлен не будет.
@@ -346,14 +351,16 @@ namespace DorvaFen.Core.Classes.Helpers
             if (decoder.DecodeFrame(srcFrame, dstFrame))
             {
                 // The decoded frame is rebuilt as header bytes followed by pixel data, so
-                // Image.FromStream can parse it as a complete image file.
+                // Image.FromStream can parse it as a complete image file. The pixels are copied
+                // out, since the stream is disposed here.
                 buffer = new byte[(long)dstFrame.frame.FrameLength + dstFrame.frame.FrameHeader.Length];
                 dstFrame.frame.FrameHeader.CopyTo(buffer, 0);
                 Marshal.Copy(dstFrame.frame.FrameData, buffer, dstFrame.frame.FrameHeader.Length, (int)dstFrame.frame.FrameLength);
                 using (MemoryStream ms = new MemoryStream(buffer))
                 {
                     ms.Position = 0;
-                    bmp = (Bitmap)Image.FromStream(ms);
+                    using (var image = Image.FromStream(ms))
+                        bmp = new Bitmap(image);
                 }
             }
 

@@ -26,11 +26,11 @@ namespace DorvaFen.Core.Classes.Helpers
 
         public AssemblyProvider(string assembliesFolderPath)
         {
-            // The child domain resolves its dependencies from the current working directory, not
-            // from the plug-in folder.
+            // The child domain resolves its dependencies from the application folder, not from the
+            // plug-in folder.
             var domainSetup = new AppDomainSetup
             {
-                ApplicationBase = Environment.CurrentDirectory
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory
             };
 
             var evidence = AppDomain.CurrentDomain.Evidence;

@@ -193,14 +193,13 @@ namespace DorvaFen.Core.Classes.Helpers
 		/// <returns></returns>
 		public static IEnumerable<IConditionParameter> GetConditionParamForDevice(string guid)
 		{
-			// An unknown guid gives a default pair with a null Value. The exception only appears
-			// once the returned sequence is enumerated, because Where is lazy.
+			// An unknown guid gives a default pair with a null Value, and so no parameters.
 			var dev = AllDevicesInfo.FirstOrDefault(p => p.Key == guid).Value;
 
 			// The result is lazy and reads ConditionParametersInfo at enumeration time. Each
 			// device lists condition parameters by guid in SupportedConditionParams.
 			return ConditionParametersInfo
-				.Where(i => dev.SupportedConditionParams.Contains(i.Key)).Select(i => i.Value);
+				.Where(i => dev != null && dev.SupportedConditionParams.Contains(i.Key)).Select(i => i.Value);
 		}
 
 		/// <summary>
@@ -307,9 +306,9 @@ namespace DorvaFen.Core.Classes.Helpers
 			foreach (T val in Enum.GetValues(typeof(T)))
 			{
 				// The first value in Enum.GetValues order wins when several values share one
-				// localized name. A value with no localized name yields a null Value, and calling
-				// Equals on it throws.
-				if (GetLocaleInformation(val).Value.Equals(localizedName))
+				// localized name. A value with no localized name yields a null Value and is passed
+				// over.
+				if (GetLocaleInformation(val).Value?.Equals(localizedName) == true)
 				{
 					retVal = val;
 					break;

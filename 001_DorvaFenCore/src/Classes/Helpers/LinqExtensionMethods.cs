@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text;
 
@@ -46,24 +47,28 @@ namespace DorvaFen.Core.Classes.Helpers
         /// <summary>
         /// Преобразует список в SQL выражение WHERE
         /// Генерируется запрос типа 
-        /// WHERE dbParamName = Term1 OR dbParamName = Term2 ....
+        /// WHERE dbParamName = @w0 OR dbParamName = @w1 ....
         /// </summary>
         /// <typeparam name="T">Тип элементов</typeparam>
         /// <param name="e">Коллекция значений</param>
         /// <param name="dbParamName">Имя поля БД, с которым сравнивается значение</param>
+        /// <param name="command">Команда, которой передаются значения как параметры</param>
         /// <returns></returns>
-        public static string ToWhereSqlQuery<T>(this ICollection<T> e, string dbParamName)
+        public static string ToWhereSqlQuery<T>(this ICollection<T> e, string dbParamName, IDbCommand command)
         {
             var i = 0;
-            // Values are written by ToString with no quoting, so string values appear bare in the
-            // text. For example, {1, 2} with "Id" gives "\nWHERE Id = 1 OR Id = 2;".
+            // Each value goes to the command as a parameter named by its place among the command's
+            // parameters. For example, {1, 2} with "Id" gives "\nWHERE Id = @w0 OR Id = @w1;".
             var sb = new StringBuilder("\nWHERE ");
             foreach (var t in e)
             {
-                var o = t;
+                var o = command.CreateParameter();
+                o.ParameterName = "@w" + command.Parameters.Count;
+                o.Value = t;
+                command.Parameters.Add(o);
                 sb.Append(dbParamName);
                 sb.Append(" = ");
-                sb.Append(o);
+                sb.Append(o.ParameterName);
                 // The separator depends on the position compared with Count, so the Count must
                 // match the number of enumerated items. An empty collection gives "\nWHERE " with
                 // no condition and no semicolon.

@@ -74,9 +74,6 @@ namespace DorvaFen.Core.Classes.Helpers
                         info.AdditionalInfoPresent = reader.ReadInt16();
                         info.AdditionalInfoCount = reader.ReadInt16();
 
-                        // Add it in list.
-                        result.Records.Add(info);
-
                         // If additional information is present.
                         if (info.AdditionalInfoPresent == 1)
                         {
@@ -100,6 +97,9 @@ namespace DorvaFen.Core.Classes.Helpers
                                 info.AdditionalInfo.Add(infoAdd);
                             }
                         }
+
+                        // Add it in list, once it is read whole.
+                        result.Records.Add(info);
                     }
                 }                
             }
@@ -297,9 +297,11 @@ namespace DorvaFen.Core.Classes.Helpers
             return success;
         }
 
+        /// <summary>
+        /// Drops this map's records only; a copy of the map shares them, so they keep their data.
+        /// </summary>
         public void Clear()
         {
-            Records.ForEach(x => x.AdditionalInfo?.Clear());
             Records.Clear();
             RecordsCount = 0;
         }

@@ -41,7 +41,7 @@ namespace DorvaFen.Core.Classes.Images
                 reason = "Отсутствует изображение";
                 return false;
             }
-            var resImage = CropImage(imagePath, ref results, CropAlgo.YP2);
+            CropImage(imagePath, ref results, CropAlgo.YP2)?.Dispose();
             // A null return from CropImage (load failure) still leaves results as they were, so
             // validity rests on IsSet alone.
             bool res = results.IsSet;
@@ -785,7 +785,8 @@ namespace DorvaFen.Core.Classes.Images
         {
             try
             {
-                return CropImage(ImageReader.FromFile(imagePath, 1), ref crop, algo);
+                using (var src = ImageReader.FromFile(imagePath, 1))
+                    return CropImage(src, ref crop, algo);
             }
             catch (Exception)
             {

@@ -55,8 +55,8 @@ namespace DorvaFen.Core.Classes.Images
       {
         var map = BottomImageMap.ReadFromFile($"{path}.map");
         var height = map.Height;
-        // Split points that are all multiples of 5000 are ignored for the height, so the full map
-        // height is used.
+        // Split points that are all multiples of 5000 are ignored, so the full map height is
+        // used from the start of the image for any part.
         var hasSplitPoints = map.SplitPoints.Any(x => x % 5000 != 0);
 
         if ((map != null && map.SplitPoints.Count > 0) && hasSplitPoints)
@@ -64,7 +64,7 @@ namespace DorvaFen.Core.Classes.Images
           height = part == 1 ? map.SplitPoints.Count > 0 ? map.SplitPoints[0] : map.Height : (part > map.SplitPoints.Count) ? map.Height - map.SplitPoints[map.SplitPoints.Count - 1] : map.SplitPoints[part - 1] - map.SplitPoints[part - 2];
         }
 
-        var splitPoint = part == 1 ? 0 : (part > map.SplitPoints.Count) ? map.SplitPoints[map.SplitPoints.Count - 1] : map.SplitPoints[part - 2];
+        var splitPoint = part == 1 || !hasSplitPoints ? 0 : (part > map.SplitPoints.Count) ? map.SplitPoints[map.SplitPoints.Count - 1] : map.SplitPoints[part - 2];
         // Example: width 1000, height 500, BPP 3 gives a 1,500,000-byte pixel block.
         var bufferSize = (int)(map.Width * height * map.BPP);
         splitPoint = (map.Width * splitPoint * map.BPP); //offset

@@ -56,9 +56,8 @@ namespace DorvaFen.Core.Classes.Inspection
             sb.Append(string.IsNullOrEmpty(Driver) ? string.Empty : "Driver: " + Driver + "; ");
             sb.Append(string.IsNullOrEmpty(Registration) ? string.Empty : "Registration: " + Registration + "; ");
             sb.Append(string.IsNullOrEmpty(PlateNumber) ? string.Empty : "PlateNumber: " + PlateNumber + "; ");
-            // Direction is always written and carries no "; " separator, so TrailerNumber follows
-            // it without one.
-            sb.Append($"Direction: {Direction}");
+            // Direction is always written.
+            sb.Append($"Direction: {Direction}; ");
             sb.Append(string.IsNullOrEmpty(TrailerNumber) ? string.Empty : "TrailerNumber: " + TrailerNumber + "; ");
             return sb.ToString();
         }
@@ -111,14 +110,15 @@ namespace DorvaFen.Core.Classes.Inspection
 
         }
         /// <summary>
-        /// Takes newInfo by reference rather than copying it. BottomImageCrop and ServerName are
-        /// not copied, so BottomImageCrop stays null.
+        /// Takes newInfo and the source's BottomImageCrop by reference rather than copying them.
+        /// ServerName is not copied.
         /// </summary>
         public InspectionData(InspectionData data, InspectionVehicleInfo newInfo)
         {
             Channel = data.Channel;
             DT = data.DT;
             VehicleInfo = newInfo;
+            BottomImageCrop = data.BottomImageCrop;
             BottomImage = data.BottomImage;
             BottomLeftImage = data.BottomLeftImage;
             BottomRightImage = data.BottomRightImage;

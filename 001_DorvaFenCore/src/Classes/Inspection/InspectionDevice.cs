@@ -37,6 +37,7 @@ namespace DorvaFen.Core.Classes.Inspection
         private ManualResetEvent _deviceControlTaskSleep;
         private Task _deviceControlTask;
         private bool _checkIsRequired;
+        private int _recovering;
         private List<DateTime> _connectionFailureList;
         private const int MAX_CONNECT_ATTEMPTS = 5;
         #endregion // fields
@@ -420,7 +421,10 @@ namespace DorvaFen.Core.Classes.Inspection
             _logger.Error($"{Descriptor.ToLongString()} error: {e.Description} ({e.ErrorCode})");
             // Recovery runs off the event thread: Close stops the watch loop and waits for it, the
             // event is cleared so the connect loop will wait again, and the watch loop is
-            // restarted whatever the reconnect result.
+            // restarted whatever the reconnect result. A device closed on purpose keeps the event
+            // set and stays closed, and errors during a recovery start no other.
+            if (_deviceControlTaskSleep.WaitOne(0) || Interlocked.Exchange(ref _recovering, 1) == 1)
+                return;
             Task.Run(() =>
             {
                 Close();
@@ -429,6 +433,7 @@ namespace DorvaFen.Core.Classes.Inspection
                 {
                     _deviceControlTask = Task.Run(ControlDeviceConnection);
                     _checkIsRequired = true;
+                    _recovering = 0;
                 });
             });
         }
@@ -488,7 +493,7 @@ namespace DorvaFen.Core.Classes.Inspection
         private void InvokeDeviceConnectionStateChanged()
         {
             DeviceConnectionStateChanged?.Invoke(this, _connectionState);
-            foreach (string service in _device.Services)
+            foreach (string service in Services)
             {
                 ServiceInfo info = null;
                 try

@@ -259,6 +259,8 @@ namespace DorvaFen.Core.Classes.Remote
 
                                 b.Position = 0;
                                 BottomImage = b.ToArray();
+                                BottomLeftImage = bl.ToArray();
+                                BottomRightImage = br.ToArray();
                                 b.Close();
                                 bottomImage.Dispose();
                             }
@@ -292,9 +294,9 @@ namespace DorvaFen.Core.Classes.Remote
 
         /// <summary>
         /// Maps a frame index to the undercarriage part containing it: the 1-based index of the
-        /// first split point above idx. With SplitPoints [100, 250], idx 120 gives part 2. A
-        /// negative idx is returned as is, so the default prevIdx -1 never matches a real part. No
-        /// split points gives part 1, the whole image.
+        /// first split point above idx. With SplitPoints [100, 250], idx 120 gives part 2 and idx
+        /// 300 part 3. A negative idx is returned as is, so the default prevIdx -1 never matches a
+        /// real part. No split points gives part 1, the whole image.
         /// </summary>
         private int GetBottomImagePartNumberFromFrameIndex(BottomImageMap map, int idx)
         {
@@ -310,8 +312,9 @@ namespace DorvaFen.Core.Classes.Remote
                     }
                     catch (InvalidOperationException)
                     {
-                        // No split point lies above idx, so the last counted part is used.
-                        part = map.SplitPoints.Count;
+                        // No split point lies above idx, so idx is in the last part, after the
+                        // final split point.
+                        part = map.SplitPoints.Count + 1;
                     }
                 }
                 else

@@ -62,9 +62,12 @@ namespace DorvaFen.Core.Classes.Scenario
 
         public void WriteXml(System.Xml.XmlWriter writer)
         {
+            // Each action writes attributes, so each gets its own element.
             foreach (var action in Actions)
             {
+                writer.WriteStartElement("Action");
                 action.WriteXml(writer);
+                writer.WriteEndElement();
             }
         }
     }

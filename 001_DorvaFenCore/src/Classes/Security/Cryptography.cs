@@ -88,7 +88,11 @@ namespace DorvaFen.Core.Classes.Security
                             using (CryptoStream reader = new CryptoStream(from, decryptor, CryptoStreamMode.Read))
                             {
                                 decrypted = new byte[valueBytes.Length];
-                                decryptedByteCount = reader.Read(decrypted, 0, decrypted.Length);
+                                // A read may return less than asked, so it is repeated to the end.
+                                decryptedByteCount = 0;
+                                int read;
+                                while ((read = reader.Read(decrypted, decryptedByteCount, decrypted.Length - decryptedByteCount)) > 0)
+                                    decryptedByteCount += read;
                             }
                         }
                     }

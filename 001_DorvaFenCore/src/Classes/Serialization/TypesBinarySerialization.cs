@@ -356,13 +356,17 @@ namespace DorvaFen.Core.Classes.Serialization
 			Type serializerGeneric = typeof(BinarySerializer<>).MakeGenericType(type);
 
 			// One serializer instance is reused per closed generic type. The lookup is a linear
-			// scan of the shared cache, with no locking around the check-then-add.
-			dynamic serializerObj = _serializerCache.FirstOrDefault(o => o.GetType() == serializerGeneric);
-
-			if (serializerObj == null)
+			// scan of the shared cache, locked around the check-then-add.
+			dynamic serializerObj;
+			lock (_serializerCache)
 			{
-				serializerObj = Activator.CreateInstance(serializerGeneric);
-				_serializerCache.Add(serializerObj);
+				serializerObj = _serializerCache.FirstOrDefault(o => o.GetType() == serializerGeneric);
+
+				if (serializerObj == null)
+				{
+					serializerObj = Activator.CreateInstance(serializerGeneric);
+					_serializerCache.Add(serializerObj);
+				}
 			}
 
 			//RuntimeBinder is using to call a "dynamic" method "DeserializeData" (because the type of the object isn`t denoted). 
@@ -387,8 +391,8 @@ namespace DorvaFen.Core.Classes.Serialization
 				if (isSupportedType)
 				{
 					// A supported type's bytes are produced in full first, so the length prefix
-					// can be written before them.
-					byte[] itemSer = TypesBinarySerialization.Serialize(value);
+					// can be written before them. A null item has no bytes.
+					byte[] itemSer = value == null ? new byte[0] : TypesBinarySerialization.Serialize(value);
 
 					byte[] sizeData = TypesBinarySerialization.ConvertToByteArray(itemSer.Length);
 
@@ -444,7 +448,7 @@ namespace DorvaFen.Core.Classes.Serialization
 
 				if (valueTypeIsSupported)
 				{
-					byte[] valueSer = TypesBinarySerialization.Serialize(value);
+					byte[] valueSer = value == null ? new byte[0] : TypesBinarySerialization.Serialize(value);
 
 					byte[] length = TypesBinarySerialization.ConvertToByteArray(valueSer.Length);
 
@@ -604,12 +608,16 @@ namespace DorvaFen.Core.Classes.Serialization
 		{
 			Type serializerGeneric = typeof(BinarySerializer<>).MakeGenericType(type);
 
-			dynamic serializerObj = _serializerCache.FirstOrDefault(o => o.GetType() == serializerGeneric);
-
-			if (serializerObj == null)
+			dynamic serializerObj;
+			lock (_serializerCache)
 			{
-				serializerObj = Activator.CreateInstance(serializerGeneric);
-				_serializerCache.Add(serializerObj);
+				serializerObj = _serializerCache.FirstOrDefault(o => o.GetType() == serializerGeneric);
+
+				if (serializerObj == null)
+				{
+					serializerObj = Activator.CreateInstance(serializerGeneric);
+					_serializerCache.Add(serializerObj);
+				}
 			}
 
 			//RuntimeBinder is using to call a "dynamic" method "SerializeData" (because the type of the object isn`t denoted). 

@@ -212,6 +212,13 @@ namespace DorvaFen.Core.Forms.Components
         public void SetBottomImage(Image img, BottomImagePosition position)
         {
             if(img == null) { return; }
+            // Queued behind a Clear queued earlier, on a copy, since the caller may dispose img.
+            if(InvokeRequired)
+            {
+                var copy = new Bitmap(img);
+                BeginInvoke(new MethodInvoker(() => { SetBottomImage(copy, position); copy.Dispose(); }));
+                return;
+            }
 
             switch(position)
             {
@@ -890,10 +897,11 @@ namespace DorvaFen.Core.Forms.Components
             EnableRecordSearchEventArgs args = new EnableRecordSearchEventArgs();
             EnableRecordSearchButtonPressed?.Invoke(this, args);
 
-            // The minimum is first dropped to a year back so that the new MaxDate is not below the
-            // previous MinDate, which DateTimePicker rejects. FirstRecordDT must not exceed
-            // LastRecordDT, and CurrentRecordDT must lie between them, or the setters throw.
-            recordDTPicker.MinDate = DateTime.Now.AddYears(-1);
+            // The minimum is first dropped to the earliest date the picker takes, so that the new
+            // MaxDate is not below the previous MinDate, which DateTimePicker rejects. FirstRecordDT
+            // must not exceed LastRecordDT, and CurrentRecordDT must lie between them, or the
+            // setters throw.
+            recordDTPicker.MinDate = DateTimePicker.MinimumDateTime;
             recordDTPicker.MaxDate = args.LastRecordDT;
             recordDTPicker.MinDate = args.FirstRecordDT;
             recordDTPicker.Value = args.CurrentRecordDT;

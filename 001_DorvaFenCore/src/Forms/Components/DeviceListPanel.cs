@@ -240,9 +240,10 @@ namespace DorvaFen.Core.Forms.Components {
                 var form = InspectionControlFactory.CreateForm(parametersControl, $"{desc.ToShortString()}");
                 var result = form.ShowDialog(this);
                 Protocol.AddToProtocol($"Окно \"{desc.ToShortString()}\" закрыто", Protocol.TypeOfInfo.OperatorActionInfo);
-                // Device must have been set by a DeviceParametersUpdateRequested handler.
-                // Parameters are re-read however the dialog closed.
-                await requestArgs.Device.UpdateParameters();
+                // Device is set by a DeviceParametersUpdateRequested handler; without one there
+                // is nothing to update. Parameters are re-read however the dialog closed.
+                if (requestArgs.Device != null)
+                  await requestArgs.Device.UpdateParameters();
                 DeviceParametersUpdated?.Invoke(this, new DeviceParametersUpdatedEventArgs { UpdatedDevice = desc });
             }
             else {

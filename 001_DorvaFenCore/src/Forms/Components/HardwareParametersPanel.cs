@@ -153,11 +153,11 @@ namespace DorvaFen.Core.Forms.Components
         /// <param name="assignedServicesListBox">The list box of the assigned services.</param>
         private void DisplayServices(PropertyInfo property, ListBox availableServicesListBox, ListBox assignedServicesListBox)
         {
-            // The device information is looked up once and cached; if the identifier is unknown,
-            // nothing is bound and both lists keep whatever they showed before.
-            if (_info == null && !string.IsNullOrEmpty(_guid))
+            // The device information is looked up once and cached; if the identifier is empty or
+            // unknown, nothing is bound and both lists keep whatever they showed before.
+            if (_info == null)
             {
-                if (ConfigurationManager.AllDevicesInfo.ContainsKey(_guid))
+                if (!string.IsNullOrEmpty(_guid) && ConfigurationManager.AllDevicesInfo.ContainsKey(_guid))
                     _info = ConfigurationManager.AllDevicesInfo[_guid];
 
                 if (_info == null)

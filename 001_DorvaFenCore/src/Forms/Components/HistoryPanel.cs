@@ -529,16 +529,17 @@ namespace DorvaFen.Core.Forms.Components
                 directionLabel.Text = directionComboBox.Text;
 
                 // The selected row's plate and direction cells are updated so the table matches
-                // the record. A cell is written only when its text differs.
+                // the record. A cell is written only when its text differs; an empty cell reads
+                // as null.
                 var currentIdx = GetCurrentHistoryIndex;
                 var cell = historyTable.Rows[currentIdx].Cells[1];
-                if (!Equals(cell.Value.ToString(), args.PlateNumber))
+                if (!Equals(cell.Value?.ToString(), args.PlateNumber))
                 {
                     cell.Value = args.PlateNumber;
                 }
 
                 cell = historyTable.Rows[currentIdx].Cells[2];
-                if (!Equals(cell.Value.ToString(), directionLabel.Text))
+                if (!Equals(cell.Value?.ToString(), directionLabel.Text))
                 {
                     cell.Value = directionLabel.Text;
                 }
@@ -1753,7 +1754,7 @@ namespace DorvaFen.Core.Forms.Components
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.historySearchDTPicker.Checked = false;
-            this.historySearchDTPicker.CustomFormat = "dd.MM,yyyy HH:mm:ss";
+            this.historySearchDTPicker.CustomFormat = "dd.MM.yyyy HH:mm:ss";
             this.historySearchDTPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.historySearchDTPicker.Location = new System.Drawing.Point(3, 16);
             this.historySearchDTPicker.Margin = new System.Windows.Forms.Padding(3, 3, 3, 6);

@@ -73,23 +73,29 @@ namespace DorvaFen.Core.Forms.Components
 					var scalingWidthRatio = (!ScalingRectangle.IsEmpty) ? ((float)ScalingRectangle.Width / (float)this.ClientRectangle.Width) : 1;
 					var scalingHeightRatio = (!ScalingRectangle.IsEmpty) ? ((float)ScalingRectangle.Height / (float)this.ClientRectangle.Height) : 1;
 
-					foreach (var item in _rectangles)
+					lock (_rectangles)
 					{
-						using (var p = new Pen(Color.FromArgb(alpha, item.Item2), 3))
+						foreach (var item in _rectangles)
 						{
-							var rect = new Rectangle((int)((float)item.Item3.X / scalingWidthRatio), (int)((float)item.Item3.Y / scalingHeightRatio),
-								(int)((float)item.Item3.Width / scalingWidthRatio), (int)((float)item.Item3.Height / scalingHeightRatio));
-							graph.DrawRectangle(p, rect);
+							using (var p = new Pen(Color.FromArgb(alpha, item.Item2), 3))
+							{
+								var rect = new Rectangle((int)((float)item.Item3.X / scalingWidthRatio), (int)((float)item.Item3.Y / scalingHeightRatio),
+									(int)((float)item.Item3.Width / scalingWidthRatio), (int)((float)item.Item3.Height / scalingHeightRatio));
+								graph.DrawRectangle(p, rect);
+							}
 						}
 					}
-					foreach (var item in _filledRectangles)
+					lock (_filledRectangles)
 					{
-						using (var p = new SolidBrush((Color.FromArgb(alpha, item.Item2))))
+						foreach (var item in _filledRectangles)
 						{
-							var rect = new Rectangle((int)((float)item.Item3.X / scalingWidthRatio), (int)((float)item.Item3.Y / scalingHeightRatio),
-								(int)((float)item.Item3.Width / scalingWidthRatio),
-								(int)((float)item.Item3.Height / scalingHeightRatio));
-							graph.FillRectangle(p, rect);
+							using (var p = new SolidBrush((Color.FromArgb(alpha, item.Item2))))
+							{
+								var rect = new Rectangle((int)((float)item.Item3.X / scalingWidthRatio), (int)((float)item.Item3.Y / scalingHeightRatio),
+									(int)((float)item.Item3.Width / scalingWidthRatio),
+									(int)((float)item.Item3.Height / scalingHeightRatio));
+								graph.FillRectangle(p, rect);
+							}
 						}
 					}
 				}

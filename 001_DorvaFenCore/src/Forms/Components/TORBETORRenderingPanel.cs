@@ -29,7 +29,7 @@ namespace DorvaFen.Core.Forms.Components
 
         [System.ComponentModel.Browsable(true), System.ComponentModel.DefaultValue(true), System.ComponentModel.Category("Behavior"),
          System.ComponentModel.Description("Разрешает выводить видео в отдельное окно")]
-        public bool AllowExternalFrame { get; set; }
+        public bool AllowExternalFrame { get; set; } = true;
 
         public bool OverlayPanelEnabled { get => overlayPanel.Enabled; set { overlayPanel.Enabled = value; this.Refresh(); } }
 

@@ -50,8 +50,8 @@ namespace DorvaFen.Core.Forms.Scenario
             // existing parameter and replace the action.
             deviceIDComboBox.SelectedValueChanged += DeviceIdComboBoxSelectionChanged;
 
-            // Nothing in the constructor assigns EditableElement, so OK starts enabled only if the
-            // caller set it beforehand.
+            // An existing action is confirmed as it is, so OK starts enabled for it.
+            EditableElement = existingAction;
             FormTouched();
         }
 

@@ -20,6 +20,8 @@ namespace DorvaFen.Core.Forms.Scenario
         private readonly AssociationController<Classes.Scenario.Scenario, ScenarioForm> _controller;
         private readonly List<Classes.Scenario.Scenario> _scenarios;
         private readonly List<Classes.Scenario.Scenario> _ignoredScenarios;
+        // Their files are deleted only when the list is saved.
+        private readonly List<Classes.Scenario.Scenario> _deletedScenarios = new List<Classes.Scenario.Scenario>();
 
         public List<Classes.Scenario.Scenario> Scenarios
             => DialogResult == DialogResult.OK ? GetResultingList() : _scenarios;
@@ -39,6 +41,7 @@ namespace DorvaFen.Core.Forms.Scenario
                 CreateScenarioControl);
 
             _controller.ControlCollectionChanged += ValidateForm;
+            FormClosed += (s, a) => { if (DialogResult == DialogResult.OK) _deletedScenarios.ForEach(DeleteScenario); };
 
             _scenarios = scenarios as List<Classes.Scenario.Scenario>;
             _ignoredScenarios = scenarios.Where(x => x.SystemId != systemId).ToList(); // Сохранение всех сценариев для других СГК
@@ -75,7 +78,7 @@ namespace DorvaFen.Core.Forms.Scenario
             scenarioEditButton.Click += (s, a) => { _controller.Edit(scenarioLayout); };
             scenarioDeleteButton.Click += (s, a) =>
             {
-                DeleteScenario(scenarioLayout.AssociatedElement);
+                _deletedScenarios.Add(scenarioLayout.AssociatedElement);
                 this._controller.Remove(scenarioLayout);
             };
 
@@ -98,7 +101,8 @@ namespace DorvaFen.Core.Forms.Scenario
                 "Отмена!",
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Hand);
-            this.Close();
+            // Closed once shown: closing before there is a window would dispose the form.
+            this.Load += (s, a) => this.Close();
         }
 
         private void OnButtonClick(object sender, EventArgs e)
@@ -112,7 +116,7 @@ namespace DorvaFen.Core.Forms.Scenario
             {
                 foreach (var control in _controller.PanelCollection())
                 {
-                    DeleteScenario(control.AssociatedElement);
+                    _deletedScenarios.Add(control.AssociatedElement);
                 }
 
                 _controller.ClearAll();

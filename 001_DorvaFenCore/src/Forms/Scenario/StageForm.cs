@@ -65,6 +65,7 @@ namespace DorvaFen.Core.Forms.Scenario
         public StageForm(ScenarioStage existingStage, ScenarioDataManager storage, bool isEditing)
         {
             InitializeComponent();
+            Disposed += (s, a) => _toolTip.Dispose();
 
             _startActionsController = new ScenarioActionListController(this, startActionPanel.Controls, storage);
             _endCondController = new AssociationController<IConditionTreeNode, ConditionSimpleForm>(this, endConditionPanel.Controls, storage);

@@ -52,14 +52,16 @@ namespace DorvaFen.Core.Classes.Helpers.Scenario
 
             _elapsed = false;
 
-            // SatisfactionTime is in seconds; AutoReset false makes it fire once.
+            // SatisfactionTime is in seconds; AutoReset false makes it fire once. A countdown still
+            // running is dropped, so only the latest one finishes.
+            _timer?.Dispose();
             _timer = new Timer(SatisfactionTime * 1000) { AutoReset = false };
             _timer.Elapsed += (s, a) =>
             {
                 // Runs on a thread-pool thread, so the action must marshal any UI work itself.
                 _elapsed = true;
                 onCountdownFinishedAction();
-                _timer.Dispose();
+                ((Timer)s).Dispose();
             };
             _timer.Start();
         }

@@ -161,15 +161,14 @@ namespace DorvaFen.Core.Classes.Helpers.Scenario
             var orNode = list.FirstOrDefault(n => n.GetType() == typeof(OrConditionalOperator));
             if (orNode != null)
             {
-                // The right side is taken from the reversed list, so its order is reversed; later
-                // operators in it split in that reversed order.
-                return new OrConditionalOperator(ToConditionTree(list.TakeWhile(n => n != orNode)), ToConditionTree(list.Reverse().TakeWhile(n => n != orNode)));
+                // The right side is what follows the operator, in its order.
+                return new OrConditionalOperator(ToConditionTree(list.TakeWhile(n => n != orNode)), ToConditionTree(list.SkipWhile(n => n != orNode).Skip(1)));
             }
 
             var andNode = list.FirstOrDefault(n => n.GetType() == typeof(AndConditionalOperator));
             if (andNode != null)
             {
-                return new AndConditionalOperator(ToConditionTree(list.TakeWhile(n => n != andNode)), ToConditionTree(list.Reverse().TakeWhile(n => n != andNode)));
+                return new AndConditionalOperator(ToConditionTree(list.TakeWhile(n => n != andNode)), ToConditionTree(list.SkipWhile(n => n != andNode).Skip(1)));
             }
 
             // With no operator left the list must hold exactly one node, otherwise Single throws.

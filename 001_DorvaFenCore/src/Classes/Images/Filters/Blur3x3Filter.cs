@@ -1,8 +1,7 @@
 namespace DorvaFen.Core.Classes.Images.Filters
 {
     /// <summary>
-    /// Kernel weights add up to 1.2 and Factor is 1, so the result comes out brighter than the
-    /// source.
+    /// Kernel weights add up to 1 and Factor is 1, so the result keeps the source's brightness.
     /// </summary>
     public class Blur3x3Filter : ConvolutionFilterBase
     {
@@ -12,7 +11,7 @@ namespace DorvaFen.Core.Classes.Images.Filters
         {
                 { 0, 0.2, 0 },
                 { 0.2, 0.2, 0.2 },
-                { 0, 0.2, 0.2 }
+                { 0, 0.2, 0 }
         };
 
         public override string FilterName

@@ -36,7 +36,8 @@ namespace DorvaFen.Core.Classes.Video.Distortion
             // The settings path takes an "ini:" prefix and points at undist64.ini in the
             // application's startup folder.
             StringBuilder iniFilePath = new StringBuilder("ini:" + Application.StartupPath + @"\undist64.ini");
-            uint num3 = 1;
+            // Stays zero, a failure, when the library cannot be called.
+            uint num3 = 0;
             try
             {
                 num3 = init(iniFilePath, out error);

@@ -180,8 +180,9 @@ namespace DorvaFen.Core.Forms.Scenario.Helpers
             var modalForm = (TForm)_formCtor.Invoke(new object[] { existingElement, _storage, isEditing});
 
             // Cancel keeps the existing element when editing and gives null when creating; only OK
-            // returns the form's element.
-            return modalForm.ShowDialog(_windowOwner) != DialogResult.OK ? (isEditing ? existingElement : default(TValue)) : (TValue)modalForm.EditableElement;
+            // returns the form's element. The dialog is disposed once that is read.
+            using (modalForm as IDisposable)
+                return modalForm.ShowDialog(_windowOwner) != DialogResult.OK ? (isEditing ? existingElement : default(TValue)) : (TValue)modalForm.EditableElement;
         }
 
         #region Utils

@@ -453,7 +453,7 @@ namespace DorvaFen.Core.Forms.Scenario.Helpers
 				// The button's Name is the type's full name, so SetEnabledRadioButtons can select
 				// a parameter by that name.
 				var rb = CreateRadioButton(
-					((executionParameter.GetCustomAttributes(false).First(t => t is LocalNameAttribute) as LocalNameAttribute)
+					((executionParameter.GetCustomAttributes(false).FirstOrDefault(t => t is LocalNameAttribute) as LocalNameAttribute)
 					?.Name) ?? executionParameter.Name, executionParameter.FullName, false);
 
 				rb.Click += parametersOnChangedHandler;
@@ -500,7 +500,7 @@ namespace DorvaFen.Core.Forms.Scenario.Helpers
 			foreach (var propertyWithAttribute in propertiesWithDisplayInfoAttribute)
 			{
 				var nameLabel = CreateLabel(((propertyWithAttribute.GetCustomAttributes(false)
-					.First(t => t is LocalNameAttribute) as LocalNameAttribute)?.Name) ?? propertyWithAttribute.Name,
+					.FirstOrDefault(t => t is LocalNameAttribute) as LocalNameAttribute)?.Name) ?? propertyWithAttribute.Name,
 					string.Empty, false, false);
 
 				var valueControl = CreateExcecutionParameterPropertyControl(propertyWithAttribute,
