@@ -57,7 +57,7 @@ namespace DorvaFen.Remote.Interface.Client
             /// Shared by all instances and advanced past each port it picks, so clients created in
             /// one process take different local ports.
             /// </summary>
-            private static int _localPort = 56802;
+            private static int _localPort = Constants.DEFAULT_CLIENT_PORT;
 
             /// <summary>
             /// Guards the shared port counter so two clients connecting at once cannot pick the
@@ -141,11 +141,11 @@ namespace DorvaFen.Remote.Interface.Client
 
             readonly object _syncObj = new object();
 
-            public DorvaFenRemoteClient() : this(IPAddress.Parse("127.0.0.1"), 46802)
+            public DorvaFenRemoteClient() : this(IPAddress.Parse(Constants.DEFAULT_IP), Constants.DEFAULT_SERVER_PORT)
             {
             }
 
-            public DorvaFenRemoteClient(string serverIp, int serverPort = 46802)
+            public DorvaFenRemoteClient(string serverIp, int serverPort = Constants.DEFAULT_SERVER_PORT)
                 : this(IPAddress.Parse(serverIp), serverPort)
             {
             }
@@ -168,15 +168,15 @@ namespace DorvaFen.Remote.Interface.Client
             {
                 ServerEndPoint = serverEndPoint;
                 LocalEndPoint = localEndPoint;
-                _id = "0";
+                _id = Constants.DEFAULT_ID;
                 IsDisconnected = true;
                 RegisterMessageHandlers();
             }
 
-            private void Initialize(IPAddress serverIp, int serverPort = 46802)
+            private void Initialize(IPAddress serverIp, int serverPort = Constants.DEFAULT_SERVER_PORT)
             {
                 ServerEndPoint = new IPEndPoint(serverIp, serverPort);
-                _id = "0";
+                _id = Constants.DEFAULT_ID;
                 IsDisconnected = true;
             }
 
@@ -202,7 +202,7 @@ namespace DorvaFen.Remote.Interface.Client
 
                     // The snapshots are taken once before the loop, so a port taken during the
                     // scan can still be chosen; TcpClient then fails to bind.
-                    while (!portSelected && _localPort <= 65535)
+                    while (!portSelected && _localPort <= IPEndPoint.MaxPort)
                     {
                         var inUse = tcpEndPointListeners.FirstOrDefault(ep => ep.Port == _localPort);
                         var workInProgress =
@@ -222,7 +222,7 @@ namespace DorvaFen.Remote.Interface.Client
                     {
                         // The warning is based on the first port only, so every client after the
                         // first logs it too.
-                        if (localEndPoint?.Port != 56802)
+                        if (localEndPoint?.Port != Constants.DEFAULT_CLIENT_PORT)
                         {
                             _logger.Warn($"Client port busy. Client port changed to {localEndPoint?.Port}");
                         }
@@ -230,9 +230,9 @@ namespace DorvaFen.Remote.Interface.Client
 
                     // After the scan runs past 65535 the counter restarts at 46802, not at the
                     // first client port 56802.
-                    if (_localPort == 65536)
+                    if (_localPort == IPEndPoint.MaxPort + 1)
                     {
-                        _localPort = 46802;
+                        _localPort = Constants.DEFAULT_SERVER_PORT;
                     }
 
                     // Throws only when no port from the counter up to 65535 was free.
@@ -245,7 +245,7 @@ namespace DorvaFen.Remote.Interface.Client
             /// Replaces the server end point before connecting, so later requests and logs use the
             /// new address.
             /// </summary>
-            public async Task<bool> Connect(string serverIp, int serverPort = 46802)
+            public async Task<bool> Connect(string serverIp, int serverPort = Constants.DEFAULT_SERVER_PORT)
             {
                 var ip = IPAddress.Parse(serverIp);
                 Initialize(ip, serverPort);
@@ -288,7 +288,7 @@ namespace DorvaFen.Remote.Interface.Client
                 // point that answered goes only to ClientConnected.
                 IPEndPoint serverEndPoint = new IPEndPoint(ServerEndPoint.Address, ServerEndPoint.Port);
 
-                while (!connectionEstablished && changeServerPortAttempt <= 4 && !_abortRequested)
+                while (!connectionEstablished && changeServerPortAttempt <= Constants.MAX_CHANGE_PORT_COUNT && !_abortRequested)
                 {
                     try
                     {
@@ -305,13 +305,13 @@ namespace DorvaFen.Remote.Interface.Client
                     {
                         _logger.Warn($"Can't connect to server. Retry number - {attempts}");
 
-                        await Task.Delay(1000);
+                        await Task.Delay(Constants.RETRY_TIMEOUT);
 
-                        if (attempts == 5)
+                        if (attempts == Constants.MAX_RETRY_COUNT)
                         {
                             // Fifth failed try on the fourth port: close the client, report the
                             // failure, and let the loop condition end the retries.
-                            if (changeServerPortAttempt == 4)
+                            if (changeServerPortAttempt == Constants.MAX_CHANGE_PORT_COUNT)
                             {
                                 _logger.Error("Server disconnected! Error: ", e);
 
@@ -324,7 +324,7 @@ namespace DorvaFen.Remote.Interface.Client
                                 continue;
                             }
 
-                            if (changeServerPortAttempt < 4)
+                            if (changeServerPortAttempt < Constants.MAX_CHANGE_PORT_COUNT)
                             {
                                 attempts = 1;
                                 changeServerPortAttempt++;

@@ -91,7 +91,7 @@ namespace DorvaFen.Remote.Interface.Server
         #region Constructors
 
         public DorvaFenRemoteServer()
-            : this(46802)
+            : this(Constants.DEFAULT_SERVER_PORT)
         {
         }
 
@@ -113,7 +113,7 @@ namespace DorvaFen.Remote.Interface.Server
         /// </summary>
         /// <param name="port">Port number to start server on it</param>
         /// <returns>the LocalEndPoint of server.</returns>
-        private static IPEndPoint SetLocalEndPoint(int port = 46802)
+        private static IPEndPoint SetLocalEndPoint(int port = Constants.DEFAULT_SERVER_PORT)
         {
             IPEndPoint localServerEndPoint = null;
             var isPortValidated = false;
@@ -122,11 +122,11 @@ namespace DorvaFen.Remote.Interface.Server
             var activeTcpListeners = ipGlobalProperties.GetActiveTcpListeners();
             var connections = ipGlobalProperties.GetActiveTcpConnections();
 
-            while (!isPortValidated && (port <= 65535))
+            while (!isPortValidated && (port <= IPEndPoint.MaxPort))
             {
                 var usedPortListeners = activeTcpListeners.FirstOrDefault(ep => ep.Port == port);
 
-                var usedPortConnections = connections.FirstOrDefault(с => с.LocalEndPoint.Port == port);
+                var usedPortConnections = connections.FirstOrDefault(c => c.LocalEndPoint.Port == port);
 
                 if (usedPortListeners == null && usedPortConnections == null)
                 {
@@ -139,7 +139,7 @@ namespace DorvaFen.Remote.Interface.Server
                 }
             }
 
-            if (localServerEndPoint?.Port != 46802)
+            if (localServerEndPoint?.Port != Constants.DEFAULT_SERVER_PORT)
             {
                 _logger.Warn($"Server port busy. Server port changed to {localServerEndPoint?.Port}");
             }
@@ -197,7 +197,7 @@ namespace DorvaFen.Remote.Interface.Server
         public void Restart()
         {
             Stop();
-            Thread.Sleep(1000);
+            Thread.Sleep(Constants.SERVER_RESTART_TIMEOUT);
             Start();
         }
 
@@ -213,7 +213,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new NotifyRecordsChangedMessage("0", DateTime.Now, channel, type, entries);
+            var msg = new NotifyRecordsChangedMessage(Constants.DEFAULT_ID, DateTime.Now, channel, type, entries);
 
             foreach (var client in _clients)
             {
@@ -235,7 +235,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new NotifyRecordsChangedMessage("0", DateTime.Now, channel, type, entries);
+            var msg = new NotifyRecordsChangedMessage(Constants.DEFAULT_ID, DateTime.Now, channel, type, entries);
 
             foreach (var client in _clients)
             {
@@ -256,7 +256,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new NotifyHardwareStateChangedMessage("0", DateTime.Now, device, state);
+            var msg = new NotifyHardwareStateChangedMessage(Constants.DEFAULT_ID, DateTime.Now, device, state);
 
             foreach (var client in _clients)
             {
@@ -284,7 +284,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new SystemConfigurationMessage("0", DateTime.Now, configs, isWagon);
+            var msg = new SystemConfigurationMessage(Constants.DEFAULT_ID, DateTime.Now, configs, isWagon);
 
             _logger.Info($"Send {configs.Count} number of configs to client: {clientId}");
 
@@ -305,7 +305,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new FullHistoryTableResponse("0", DateTime.Now, entries);
+            var msg = new FullHistoryTableResponse(Constants.DEFAULT_ID, DateTime.Now, entries);
 
             _logger.Info($"Send full history ({entries.Count} entries) to client: {clientId}");
 
@@ -326,7 +326,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new SearchInHistoryTableResponse("0", DateTime.Now, entries);
+            var msg = new SearchInHistoryTableResponse(Constants.DEFAULT_ID, DateTime.Now, entries);
 
             _logger.Info($"Send found entries ({entries.Entries.Count} entries) to client: {clientId}");
 
@@ -348,7 +348,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new InspectionEventResponse("0", DateTime.Now, evnt, result);
+            var msg = new InspectionEventResponse(Constants.DEFAULT_ID, DateTime.Now, evnt, result);
 
             _logger.Info($"Send InspectionEventToClient (Guid: {evnt?.Guid}, EntryDate: {evnt?.DT}, Number:{evnt?.VehicleInfo.PlateNumber}) to client: {clientId}");
 
@@ -369,7 +369,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new VideoSnapshotsResponse("0", DateTime.Now, entry, snapshots);
+            var msg = new VideoSnapshotsResponse(Constants.DEFAULT_ID, DateTime.Now, entry, snapshots);
             cl.SendMessageToClient(msg, true);
         }
 
@@ -387,7 +387,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new VehicleEditResponse("0", DateTime.Now, channel, info, status, vehicleInfoSet);
+            var msg = new VehicleEditResponse(Constants.DEFAULT_ID, DateTime.Now, channel, info, status, vehicleInfoSet);
 
             _logger.Info($"Send (VehicleEditStatus:{status}) to client: {clientId}");
             cl.SendMessageToClient(msg);
@@ -407,7 +407,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new VehicleEditPermissionResponse("0", DateTime.Now, entry, status);
+            var msg = new VehicleEditPermissionResponse(Constants.DEFAULT_ID, DateTime.Now, entry, status);
 
             _logger.Info($"Send (VehicleEditPermissionStatus:{status}) to client: {clientId}");
             cl.SendMessageToClient(msg);
@@ -427,7 +427,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new EchoResponse("0", DateTime.Now);
+            var msg = new EchoResponse(Constants.DEFAULT_ID, DateTime.Now);
 
             cl.SendMessageToClient(msg);
         }
@@ -448,7 +448,7 @@ namespace DorvaFen.Remote.Interface.Server
 
             _logger.Info("Send to client: " + clientId);
 
-            var msg = new HardwareStateResponse("0", DateTime.Now, states);
+            var msg = new HardwareStateResponse(Constants.DEFAULT_ID, DateTime.Now, states);
 
             cl.SendMessageToClient(msg);
         }
@@ -469,15 +469,13 @@ namespace DorvaFen.Remote.Interface.Server
 
             _logger.Info("Send to client: " + clientId);
 
-            var msg = new CentralizedDbDeltaResponse("0", DateTime.Now, data);
+            var msg = new CentralizedDbDeltaResponse(Constants.DEFAULT_ID, DateTime.Now, data);
 
             cl.SendMessageToClient(msg);
         }
 
         public bool IsCentralizedDbHostOnline(out Client c)
         {
-            c = null;
-
             lock (_syncObj)
             {
                 c = _centralizedDbHost;
@@ -490,7 +488,7 @@ namespace DorvaFen.Remote.Interface.Server
         {
             if (IsCentralizedDbHostOnline(out Client c))
             {
-                var msg = new ReferenceImageRequest("0", DateTime.Now, number);
+                var msg = new ReferenceImageRequest(Constants.DEFAULT_ID, DateTime.Now, number);
 
                 c.SendMessageToClient(msg);
             }
@@ -500,7 +498,7 @@ namespace DorvaFen.Remote.Interface.Server
         {
             if (IsCentralizedDbHostOnline(out Client c))
             {
-                var msg = new SetReferenceImageMessage("0", DateTime.Now, number, imageData);
+                var msg = new SetReferenceImageMessage(Constants.DEFAULT_ID, DateTime.Now, number, imageData);
 
                 c.SendMessageToClient(msg);
             }
@@ -522,7 +520,7 @@ namespace DorvaFen.Remote.Interface.Server
 
             _logger.Info("Send to client: " + clientId);
 
-            var msg = new CameraCapabilitiesResponse("0", DateTime.Now, capabilities);
+            var msg = new CameraCapabilitiesResponse(Constants.DEFAULT_ID, DateTime.Now, capabilities);
 
             cl.SendMessageToClient(msg);
         }
@@ -703,13 +701,12 @@ namespace DorvaFen.Remote.Interface.Server
 
             if (_messageHandlers.ContainsKey(messageType))
             {
-                Client client = null;
                 lock (_syncObj)
                 {
                     try
                     {
                         //processing only received from this client
-                        client = (Client)sender;
+                        var client = (Client)sender;
 
                         CheckClientId(client, message);
 
@@ -741,7 +738,7 @@ namespace DorvaFen.Remote.Interface.Server
                 return;
             }
 
-            var msg = new SetIdMessage("0", DateTime.Now, client.Id);
+            var msg = new SetIdMessage(Constants.DEFAULT_ID, DateTime.Now, client.Id);
 
             client.SendMessageToClient(msg);
         }
@@ -756,7 +753,7 @@ namespace DorvaFen.Remote.Interface.Server
 
         private static void PortValidation(int port)
         {
-            if (port > 65535 || port < 0)
+            if (port > IPEndPoint.MaxPort || port < IPEndPoint.MinPort)
             {
                 throw new Exception("This port is not allowed to server:" + port);
             }
@@ -769,7 +766,7 @@ namespace DorvaFen.Remote.Interface.Server
         /// <returns>Client with specified Id.</returns>
         private Client DefineClientById(string clientId)
         {
-            if (clientId == "0")
+            if (clientId == Constants.DEFAULT_ID)
             {
                 throw new Exception("Can't send data to unknown client!");
             }
