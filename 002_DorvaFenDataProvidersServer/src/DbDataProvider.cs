@@ -22,10 +22,6 @@ namespace DorvaFen.Data.Providers.Server
 {
     public class DbDataProvider : IDataProvider, IDisposable, ILocalDataHandler
     {
-        /// <summary>
-        /// Lock guarding only ReadOldestRecordDt and ClearOldRecords. The other members here run
-        /// without it.
-        /// </summary>
         protected static readonly ILogger _logger = new NLogLogger(typeof(DbDataProvider).ToString());
         private readonly FirebirdDbHelper _helper;
         private readonly string _identifier;
@@ -33,6 +29,10 @@ namespace DorvaFen.Data.Providers.Server
         public bool IsConfiguredForWagon { get; private set; }
         private readonly bool _writeDeltas;
         private readonly List<CentralizedDbDelta> _deltas;
+        /// <summary>
+        /// Lock guarding only ReadOldestRecordDt and ClearOldRecords. The other members here run
+        /// without it.
+        /// </summary>
         private readonly object _sqlExecutionLock = new object();
 
         /// <summary>
@@ -89,11 +89,11 @@ namespace DorvaFen.Data.Providers.Server
         {
             // Stays 1 when the read fails and ignoreEmptyConfig is set. Otherwise a failed read
             // throws.
-            int DefaultNumber = 1;
-            if (!_helper.ReadValueTypeData("select max(channel) from hardware", ref DefaultNumber) && !ignoreEmptyConfig)
+            int systemCount = 1;
+            if (!_helper.ReadValueTypeData("select max(channel) from hardware", ref systemCount) && !ignoreEmptyConfig)
                 throw new DataProviderException(ErrorOnStage.DataProviderInitialization, "Отсутствуют настройки системы досмотра, запустите конфигуратор!");
 
-            return DefaultNumber;
+            return systemCount;
         }
         private List<SystemConfiguration> GetSystemConfigurations(int systemCount, bool ignoreEmptyConfig)
         {
@@ -384,13 +384,13 @@ namespace DorvaFen.Data.Providers.Server
             return _helper.WriteSystemDescription(systemDescription);
         }
 
-        public bool WriteCentralizedDbDeltas(string channel)
+        public bool WriteCentralizedDbDeltas(string serverName)
         {
             // The delta list itself is handed over, then cleared whether or not the write
             // succeeded.
             bool result = _helper.WriteCentralizedDbDeltas(new CentralizedDbData
             {
-                ServerName = channel,
+                ServerName = serverName,
                 Deltas = _deltas
             });
             _deltas.Clear();
@@ -414,22 +414,22 @@ namespace DorvaFen.Data.Providers.Server
                                 "order by v.dt";
                 if (_helper.ReadObjectArrayList(select, out List<object[]> reader))
                 {
-                    foreach (object[] da in reader)
+                    foreach (object[] row in reader)
                     {
                         CentralizedDbDelta delta = new CentralizedDbDelta
                         {
                             Operation = DbOperation.WriteNewRecord,
                             Table = "vehicles",
-                            Channel = (int)da[0],
-                            DtStr = (string)da[1],
-                            PlateNumber = (string)da[2],
-                            Vendor = (string)da[3],
-                            Model = (string)da[4],
-                            Owner = (string)da[5],
-                            Driver = (string)da[6],
-                            Registration = (string)da[7],
-                            Direction = (VehicleDirection)da[8],
-                            ChannelName = (string)da[9],
+                            Channel = (int)row[0],
+                            DtStr = (string)row[1],
+                            PlateNumber = (string)row[2],
+                            Vendor = (string)row[3],
+                            Model = (string)row[4],
+                            Owner = (string)row[5],
+                            Driver = (string)row[6],
+                            Registration = (string)row[7],
+                            Direction = (VehicleDirection)row[8],
+                            ChannelName = (string)row[9],
                         };
                         data.Deltas.Add(delta);
                     }
@@ -450,12 +450,11 @@ namespace DorvaFen.Data.Providers.Server
 
         public bool ProcessDbDeltas(CentralizedDbData data)
         {
-            bool result = true;
             if (data.Deltas.Count > 0)
             {
                 _helper.UpdateDbWithDeltas(data);
             }
-            return result;
+            return true;
         }
         #region Dispose
 
