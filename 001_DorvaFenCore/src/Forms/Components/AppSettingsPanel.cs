@@ -219,34 +219,34 @@ namespace DorvaFen.Core.Forms.Components
                 }));
                 return;
             }
-            bool @checked = args.AutoStartValue ?? this.useAutostartCheckbox.Checked;
+            bool autoStart = args.AutoStartValue ?? this.useAutostartCheckbox.Checked;
             // Unhook the handler while setting Checked, or this update would raise
             // AutoStartValueChanged back to the model.
             this.useAutostartCheckbox.CheckedChanged -= OnButtonClick;
-            this.useAutostartCheckbox.Checked = @checked;
+            this.useAutostartCheckbox.Checked = autoStart;
             this.useAutostartCheckbox.CheckedChanged += OnButtonClick;
             // Tag holds whether a saved window layout exists. The button caption must always agree
             // with it.
-            bool flag = args.IsWindowsFixed ?? ((bool)this.saveWindowsPositionButton.Tag);
-            this.saveWindowsPositionButton.Text = (flag ? "Очистить сохраненное положение окон" : "Сохранить положение окон");
-            this.saveWindowsPositionButton.Tag = flag;
+            bool isWindowsFixed = args.IsWindowsFixed ?? ((bool)this.saveWindowsPositionButton.Tag);
+            this.saveWindowsPositionButton.Text = (isWindowsFixed ? "Очистить сохраненное положение окон" : "Сохранить положение окон");
+            this.saveWindowsPositionButton.Tag = isWindowsFixed;
             // Without a channel list, the service buttons keep their enabled state and caption.
             if (args.ExistingChannels != null)
             {
                 // The dictionary stays empty if no one subscribes, so default captions remain.
-                Dictionary<int, string> dictionary = new Dictionary<int, string>();
-                this.SystemDescriptionRequested?.Invoke(this, dictionary);
+                Dictionary<int, string> captions = new Dictionary<int, string>();
+                this.SystemDescriptionRequested?.Invoke(this, captions);
                 // A button is enabled only when its channel exists. Its caption may still be
                 // replaced even when disabled.
                 this.firstSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(1);
-                if (dictionary.ContainsKey(1))
+                if (captions.ContainsKey(1))
                 {
-                    this.firstSystemServiceModeButton.Text = dictionary[1];
+                    this.firstSystemServiceModeButton.Text = captions[1];
                 }
                 this.secondSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(2);
-                if (dictionary.ContainsKey(2))
+                if (captions.ContainsKey(2))
                 {
-                    this.secondSystemServiceModeButton.Text = dictionary[2];
+                    this.secondSystemServiceModeButton.Text = captions[2];
                 }
             }
         }
@@ -289,67 +289,35 @@ namespace DorvaFen.Core.Forms.Components
         {
             if (sender == this.changeUserButton)
             {
-                EventHandler userChangeRequested = this.UserChangeRequested;
-                if (userChangeRequested != null)
-                {
-                    userChangeRequested(this, EventArgs.Empty);
-                }
+                this.UserChangeRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.useAutostartCheckbox)
             {
-                EventHandler<bool> autoStartValueChanged = this.AutoStartValueChanged;
-                if (autoStartValueChanged != null)
-                {
-                    autoStartValueChanged(this, this.useAutostartCheckbox.Checked);
-                }
+                this.AutoStartValueChanged?.Invoke(this, this.useAutostartCheckbox.Checked);
             }
             else if (sender == this.firstSystemServiceModeButton)
             {
-                EventHandler<int> systemServiceRequested = this.SystemServiceRequested;
-                if (systemServiceRequested != null)
-                {
-                    systemServiceRequested(this, 1);
-                }
+                this.SystemServiceRequested?.Invoke(this, 1);
             }
             else if (sender == this.secondSystemServiceModeButton)
             {
-                EventHandler<int> systemServiceRequested2 = this.SystemServiceRequested;
-                if (systemServiceRequested2 != null)
-                {
-                    systemServiceRequested2(this, 2);
-                }
+                this.SystemServiceRequested?.Invoke(this, 2);
             }
             else if (sender == this.clearHistoryButton)
             {
-                EventHandler clearHistoryRequested = this.ClearHistoryRequested;
-                if (clearHistoryRequested != null)
-                {
-                    clearHistoryRequested(this, EventArgs.Empty);
-                }
+                this.ClearHistoryRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.recordSettingsButton)
             {
-                EventHandler recordSettingsEditRequested = this.RecordSettingsEditRequested;
-                if (recordSettingsEditRequested != null)
-                {
-                    recordSettingsEditRequested(this, EventArgs.Empty);
-                }
+                this.RecordSettingsEditRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.protocolSettingsButton)
             {
-                EventHandler protocolSettingsEditRequested = this.ProtocolSettingsEditRequested;
-                if (protocolSettingsEditRequested != null)
-                {
-                    protocolSettingsEditRequested(this, EventArgs.Empty);
-                }
+                this.ProtocolSettingsEditRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.viewProtocolButton)
             {
-                EventHandler protocolViewRequested = this.ProtocolViewRequested;
-                if (protocolViewRequested != null)
-                {
-                    protocolViewRequested(this, EventArgs.Empty);
-                }
+                this.ProtocolViewRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.scenarioManagerButton)
             {
@@ -357,79 +325,50 @@ namespace DorvaFen.Core.Forms.Components
                 // "No" raises nothing.
                 if (MessageBox.Show(this, "Вызов данного окна приведет к остановке выполняемых сценариев!\nПродолжить?", "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                 {
-                    EventHandler scenariosEditRequested = this.ScenariosEditRequested;
-                    if (scenariosEditRequested != null)
-                    {
-                        scenariosEditRequested(this, EventArgs.Empty);
-                    }
+                    this.ScenariosEditRequested?.Invoke(this, EventArgs.Empty);
                 }
             }
             else if (sender == this.remoteSettingsButton)
             {
-                EventHandler remoteConnectionEditReqested = this.RemoteConnectionEditReqested;
-                if (remoteConnectionEditReqested != null)
-                {
-                    remoteConnectionEditReqested(this, EventArgs.Empty);
-                }
+                this.RemoteConnectionEditReqested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.setDefaultWindowsPositionButton)
             {
                 // Going back to default positions drops the saved layout too. Tag and caption are
                 // reset before the event so the panel never offers to clear a layout that is gone.
-                bool flag = (bool)this.saveWindowsPositionButton.Tag;
-                if (flag)
+                if ((bool)this.saveWindowsPositionButton.Tag)
                 {
                     this.saveWindowsPositionButton.Tag = false;
                     this.saveWindowsPositionButton.Text = "Сохранить положение окон";
                 }
-                EventHandler setWindowsDefaultPositionRequested = this.SetWindowsDefaultPositionRequested;
-                if (setWindowsDefaultPositionRequested != null)
-                {
-                    setWindowsDefaultPositionRequested(this, EventArgs.Empty);
-                }
+                this.SetWindowsDefaultPositionRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.saveWindowsPositionButton)
             {
-                // flag2 is the requested new state: true means save now, false means delete the
-                // saved layout. The message text matches that choice.
-                bool flag2 = !(bool)this.saveWindowsPositionButton.Tag;
-                string text = flag2 ? "Положение окон ПО будет запомнено, и восстановлено при следующем запуске.\nВы уверены что хотите сохранить это положение окон?" : "Последнее сохраненное положение окон ПО будет удалено. Положения окон будут сохраняться в момент закрытие ПО.\nВы уверены что хотите удалить сохраненное положение окон?";
-                if (MessageBox.Show(this, text, "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
+                // saveRequested is the requested new state: true means save now, false means delete
+                // the saved layout. The message text matches that choice.
+                bool saveRequested = !(bool)this.saveWindowsPositionButton.Tag;
+                string question = saveRequested ? "Положение окон ПО будет запомнено, и восстановлено при следующем запуске.\nВы уверены что хотите сохранить это положение окон?" : "Последнее сохраненное положение окон ПО будет удалено. Положения окон будут сохраняться в момент закрытие ПО.\nВы уверены что хотите удалить сохраненное положение окон?";
+                if (MessageBox.Show(this, question, "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                 {
                     // Tag and caption change only after "Yes". Subscribers therefore get the same
                     // value the button now shows.
-                    this.saveWindowsPositionButton.Text = (flag2 ? "Очистить сохраненное положение окон" : "Сохранить положение окон");
-                    this.saveWindowsPositionButton.Tag = flag2;
-                    EventHandler<bool> saveWindowsPositionRequested = this.SaveWindowsPositionRequested;
-                    if (saveWindowsPositionRequested != null)
-                    {
-                        saveWindowsPositionRequested(this, flag2);
-                    }
+                    this.saveWindowsPositionButton.Text = (saveRequested ? "Очистить сохраненное положение окон" : "Сохранить положение окон");
+                    this.saveWindowsPositionButton.Tag = saveRequested;
+                    this.SaveWindowsPositionRequested?.Invoke(this, saveRequested);
                 }
             }
             else if (sender == this.referenceSettingsButton)
             {
-                EventHandler imageCompareSettingsRequested = this.ImageCompareSettingsRequested;
-                if (imageCompareSettingsRequested != null)
-                {
-                    imageCompareSettingsRequested(this, EventArgs.Empty);
-                }
+                this.ImageCompareSettingsRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.closePanelButton)
             {
-                EventHandler clasePanelRequested = this.ClosePanelRequested;
-                if (clasePanelRequested != null)
-                {
-                    clasePanelRequested(this, EventArgs.Empty);
-                }
+                this.ClosePanelRequested?.Invoke(this, EventArgs.Empty);
             }
             else if (sender == this.vehicleNumberControlSettingsButton)
             {
-                EventHandler vehicleNumberControlSettingsRequested = this.VehicleNumberControlSettingsRequested;
-                if (vehicleNumberControlSettingsRequested != null)
-                {
-                    vehicleNumberControlSettingsRequested(this, EventArgs.Empty);
-                }
+                this.VehicleNumberControlSettingsRequested?.Invoke(this, EventArgs.Empty);
             }
         }
 
