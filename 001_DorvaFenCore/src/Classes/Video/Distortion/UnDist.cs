@@ -31,68 +31,68 @@ namespace DorvaFen.Core.Classes.Video.Distortion
         /// </summary>
         public static int Init()
         {
-            int num = 0;
+            int result = 0;
             uint error = 0;
             // The settings path takes an "ini:" prefix and points at undist64.ini in the
             // application's startup folder.
             StringBuilder iniFilePath = new StringBuilder("ini:" + Application.StartupPath + @"\undist64.ini");
             // Stays zero, a failure, when the library cannot be called.
-            uint num3 = 0;
+            uint returnCode = 0;
             try
             {
-                num3 = init(iniFilePath, out error);
+                returnCode = init(iniFilePath, out error);
             }
             catch (Exception exception)
             {
                 Console.WriteLine(exception.StackTrace);
             }
-            if (num3 == 0)
+            if (returnCode == 0)
             {
-                num -= (int) error;
+                result -= (int) error;
             }
             else
             {
-                num = (int) num3;
+                result = (int) returnCode;
             }
-            return num;
+            return result;
         }
 
         public static int Process(uint id, IntPtr input, uint inputSize, IntPtr output, uint outputSize)
         {
-            int num = 0;
+            int result = 0;
             uint error = 0;
             // The native call takes both buffers before both sizes, unlike this method's parameter
             // order.
-            uint num3 = compensate_distortion(id, input, output, inputSize, outputSize, out error);
+            uint returnCode = compensate_distortion(id, input, output, inputSize, outputSize, out error);
             // Zero means success and returns 0; otherwise the error code comes back negated, so
             // error 5 returns -5.
-            if (num3 == 0)
+            if (returnCode == 0)
             {
-                num = (int) num3;
+                result = (int) returnCode;
             }
             else
             {
-                num -= (int) error;
+                result -= (int) error;
             }
-            return num;
+            return result;
         }
 
         [DllImport("undist64.dll", CallingConvention=CallingConvention.StdCall)]
         private static extern uint release(uint id, out uint error);
         public static int Release(uint id)
         {
-            int num = 0;
+            int result = 0;
             uint error = 0;
-            uint num3 = release(id, out error);
-            if (num3 == 0)
+            uint returnCode = release(id, out error);
+            if (returnCode == 0)
             {
-                num = (int) num3;
+                result = (int) returnCode;
             }
             else
             {
-                num -= (int) error;
+                result -= (int) error;
             }
-            return num;
+            return result;
         }
     }
 }
