@@ -175,7 +175,7 @@ namespace DorvaFen.Core.Classes.Helpers
                     FrameCount = lenght,
                 },
             };
-            var allFrames = (uint)lenght;
+            var allFrames = lenght;
             foreach(int recordId in source.RecordMapHelper.RecordIDs)
             {
                 if (recordId == botId)
@@ -220,7 +220,7 @@ namespace DorvaFen.Core.Classes.Helpers
                 // The bottom camera is always written at 50 fps. The others derive a rate from
                 // their frame count over their own first-to-last span, e.g. 600 frames over 20 s
                 // give 30 fps.
-                int fps = helper.RecordId == botId ? 50 : (int)((double)helper.FrameCount / (dt2 - dt1).TotalSeconds);
+                int fps = helper.RecordId == botId ? 50 : (int)(helper.FrameCount / (dt2 - dt1).TotalSeconds);
                 var filename = $@"{path}\video_{helper.RecordId}.avi";
                 // An existing file from an earlier export of the same inspection is replaced.
                 if (File.Exists(filename)) File.Delete(filename);

@@ -30,7 +30,7 @@ namespace DorvaFen.Core.Classes.Settings
 
         public string ToShortString()
         {
-            GetStrings(out string typeName, out string deviceName, out string paramStr);
+            GetStrings(out _, out string deviceName, out _);
             return $"{deviceName} (ID: {Id})";
         }
 

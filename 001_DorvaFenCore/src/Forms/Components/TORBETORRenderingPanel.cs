@@ -127,7 +127,7 @@ namespace DorvaFen.Core.Forms.Components
             {
                 if (_renderer != null)
                     _renderer.UpdateTarget(_frameToRender.FrameData,
-                    (uint)_frameToRender.FrameWidth, (uint)_frameToRender.FrameHeight, _frameToRender.FrameBPP);
+                    _frameToRender.FrameWidth, _frameToRender.FrameHeight, _frameToRender.FrameBPP);
             }
         }
 

@@ -55,8 +55,8 @@ namespace DorvaFen.Core.Forms.Scenario
                 // Each value must lie in 0..3600, the designer range, or NumericUpDown throws.
                 startingConditionTimeCheckbox.Checked = value.StartingConditionTimer.Enable;
                 endingConditionTimeCheckbox.Checked = value.EndingConditionTimer.Enable;
-                startingConditionTimeNumeric.Value = (decimal)value.StartingConditionTimer.SatisfactionTime;
-                endingConditionTimeNumeric.Value = (decimal)value.EndingConditionTimer.SatisfactionTime;
+                startingConditionTimeNumeric.Value = value.StartingConditionTimer.SatisfactionTime;
+                endingConditionTimeNumeric.Value = value.EndingConditionTimer.SatisfactionTime;
             }
         }
 

@@ -80,9 +80,9 @@ namespace DorvaFen.Core.Classes.Helpers.Scenario
         {
             return parameters.ToDictionary(p => p.Guid, p =>
             {
-                var paramType = ConfigurationManager.GetLocaleInformation((Enum)p.Type);
+                var paramType = ConfigurationManager.GetLocaleInformation(p.Type);
                 var val = ConfigurationManager.GetLocaleInformation(p.ParameterProperty).ToDictionary();
-                var propType = ConfigurationManager.GetLocaleInformation((Enum)p.PropertyType);
+                var propType = ConfigurationManager.GetLocaleInformation(p.PropertyType);
 
                 return new ConditionParamProperty(paramType, propType, val);
             });

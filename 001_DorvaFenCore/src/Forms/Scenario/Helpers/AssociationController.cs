@@ -182,7 +182,7 @@ namespace DorvaFen.Core.Forms.Scenario.Helpers
             // Cancel keeps the existing element when editing and gives null when creating; only OK
             // returns the form's element. The dialog is disposed once that is read.
             using (modalForm as IDisposable)
-                return modalForm.ShowDialog(_windowOwner) != DialogResult.OK ? (isEditing ? existingElement : default(TValue)) : (TValue)modalForm.EditableElement;
+                return modalForm.ShowDialog(_windowOwner) != DialogResult.OK ? (isEditing ? existingElement : default(TValue)) : modalForm.EditableElement;
         }
 
         #region Utils
