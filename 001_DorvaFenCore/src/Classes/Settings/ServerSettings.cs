@@ -1,8 +1,9 @@
+using DorvaFen.Core.Classes.Remote;
+
 namespace DorvaFen.Core.Classes.Settings
 {
     /// <summary>
-    /// Local server switch and listening port; the default port equals
-    /// Constants.DEFAULT_SERVER_PORT.
+    /// Local server switch and listening port.
     /// </summary>
     public class ServerSettings
     {
@@ -13,7 +14,7 @@ namespace DorvaFen.Core.Classes.Settings
         public ServerSettings()
         {
             AllowServer = false;
-            ServerPort = 46802;
+            ServerPort = Constants.DEFAULT_SERVER_PORT;
         }
     }
 }
