@@ -153,8 +153,8 @@ namespace DorvaFen.Core.Classes.Serialization
 			// reserves only (44 - 4) / 4 = 10 slots.
 			List<T> deserializedList = new List<T>() { Capacity = Math.Max(0, Math.Min(listLength, (buffer.Length - 4) / 4)) };
 
-			Type ultType = typeof(T);
-			bool isSupportedType = SupportedTypes.Contains(ultType);
+			Type itemType = typeof(T);
+			bool isSupportedType = SupportedTypes.Contains(itemType);
 
 			int i = 4;
 			// The loop runs until the buffer is used up, not for the count in the header. The
@@ -162,12 +162,12 @@ namespace DorvaFen.Core.Classes.Serialization
 			while (i < buffer.Length)
 			{
 				//instance of T
-				ConstructorInfo constructor = ultType.GetConstructor(Type.EmptyTypes);
+				ConstructorInfo constructor = itemType.GetConstructor(Type.EmptyTypes);
 				// A type with no parameterless constructor gets default(T). For string and byte[]
 				// that is null, which the next call replaces with an empty value. For any other
 				// reference type, a null here throws.
 				dynamic itemData = constructor == null ? default(T) : constructor.Invoke(null);
-				itemData = TypesBinarySerialization.NullOrStringChecking(itemData, ultType);
+				itemData = TypesBinarySerialization.NullOrStringChecking(itemData, itemType);
 
 				int fieldDataLength;
 				byte[] fieldData = GetFieldData(buffer, i, out fieldDataLength);
@@ -175,7 +175,7 @@ namespace DorvaFen.Core.Classes.Serialization
 				object item;
 
 				if (!isSupportedType)
-					item = DeserializeFromType(fieldData, ultType);
+					item = DeserializeFromType(fieldData, itemType);
 				else
 					item = TypesBinarySerialization.Deserialize(itemData, fieldData);
 
@@ -377,8 +377,8 @@ namespace DorvaFen.Core.Classes.Serialization
 		#region Serializer
 		public static void SerializeGeneric<T>(List<T> list, ref MemoryStream targetStream)
 		{
-			Type ultType = typeof(T);
-			bool isSupportedType = SupportedTypes.Contains(ultType);
+			Type itemType = typeof(T);
+			bool isSupportedType = SupportedTypes.Contains(itemType);
 
 			//Save the length of the data
 			byte[] data = TypesBinarySerialization.ConvertToByteArray(list.Count);
@@ -404,7 +404,7 @@ namespace DorvaFen.Core.Classes.Serialization
 					//Set start position for override length
 					int fieldLengthStartPos = targetStream.ChangeStartPosition();
 
-					TypesBinarySerialization.SerializeFromType(value, ultType, ref targetStream);
+					TypesBinarySerialization.SerializeFromType(value, itemType, ref targetStream);
 					targetStream.WriteDataLengthToStream(fieldLengthStartPos);
 				}
 			}

@@ -196,12 +196,12 @@ namespace DorvaFen.Core.Forms.Components
             this.saveWindowsPositionButton.Enabled = flag;
             this.protocolSettingsButton.Enabled = flag;
             // Number control is offered only on a local system whose vehicle type is Auto.
-            bool flag2 = !args.IsSystemRemote && args.VehicleType == Core.Classes.Settings.TargetVehicleType.Auto;
+            bool numberControlOffered = !args.IsSystemRemote && args.VehicleType == Core.Classes.Settings.TargetVehicleType.Auto;
             // The label is hidden with the button so the whole row disappears, not just the
             // button.
-            this.label12.Visible = (this.vehicleNumberControlSettingsButton.Visible = flag2);
+            this.label12.Visible = (this.vehicleNumberControlSettingsButton.Visible = numberControlOffered);
             // A visible row still stays disabled for roles that may not change settings.
-            this.vehicleNumberControlSettingsButton.Enabled = (flag2 && flag);
+            this.vehicleNumberControlSettingsButton.Enabled = (numberControlOffered && flag);
         }
 
         /// <summary>
