@@ -19,7 +19,7 @@ namespace DorvaFen.Core.Classes.Remote
 
         public HistoryTableEntries()
         {
-            Channel = -1;
+            Channel = Constants.SYSTEM_ID_UNDEFINED;
             Entries = new List<HistoryTableEntry>();
         }
 
@@ -34,7 +34,7 @@ namespace DorvaFen.Core.Classes.Remote
         /// </summary>
         public bool IsEmpty
         {
-            get { return Entries.Count == 0 && Channel == -1; }
+            get { return Entries.Count == 0 && Channel == Constants.SYSTEM_ID_UNDEFINED; }
         }
 
         /// <summary>

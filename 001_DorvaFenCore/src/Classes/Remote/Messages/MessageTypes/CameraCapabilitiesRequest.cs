@@ -23,7 +23,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public CameraCapabilitiesRequest() : base(MessageType.CameraCapabilitiesRequest, "0", DateTime.Now)
         {
-            Channel = -1;
+            Channel = Constants.SYSTEM_ID_UNDEFINED;
             CameraId = -1;
         }
     }

@@ -51,7 +51,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         private void InitEmptyFields()
         {
-            Channel = -1;
+            Channel = Constants.SYSTEM_ID_UNDEFINED;
             SearchedFromTime = DateTime.MinValue;
             SearchedToTime = DateTime.MinValue;
             SearchedPlateNumber = string.Empty;
@@ -61,7 +61,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
         public bool IsFullTableRequested
         {
             // A request with only DetectedObjectsPresent set still counts as a full-table request.
-            get { return Channel == -1 && SearchedFromTime == DateTime.MinValue && SearchedToTime == DateTime.MinValue && SearchedPlateNumber == string.Empty; }
+            get { return Channel == Constants.SYSTEM_ID_UNDEFINED && SearchedFromTime == DateTime.MinValue && SearchedToTime == DateTime.MinValue && SearchedPlateNumber == string.Empty; }
         }
 
         public HistorySearchEventArgs GetHistorySearchEventArgs

@@ -36,10 +36,10 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public InspectionEventRequest() : base(MessageType.InspectionEventRequest, "0", DateTime.Now)
         {
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             Entries = new List<HistoryTableEntry>();
-            RequestedFrameIndx = -1;
-            ScrollPart = -1;
+            RequestedFrameIndx = Constants.UNDEFINED_FRAME_IDX;
+            ScrollPart = Constants.UNDEFINED_SCROLL_PART;
         }
 
         public HistoryTableEntries GetEntries { get { return new HistoryTableEntries(SystemId, Entries); } }

@@ -70,7 +70,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
             {
                 // Channel -1 marks "no event" on this side as well as in the parameterless
                 // constructor.
-                Channel = -1;
+                Channel = Constants.SYSTEM_ID_UNDEFINED;
                 VehicleInfo = new InspectionVehicleInfo();
                 NumbersMap = new byte[0];
                 ViewMaps = new Dictionary<int, byte[]>();
@@ -86,7 +86,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
         /// </summary>
         public InspectionEventResponse() : base(MessageType.InspectionEventResponse, "0", DateTime.Now)
         {
-            Channel = -1;
+            Channel = Constants.SYSTEM_ID_UNDEFINED;
             VehicleInfo = new InspectionVehicleInfo();
             NumbersMap = new byte[0];
             ViewMaps = new Dictionary<int, byte[]>();

@@ -33,7 +33,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
         {
             NotifyType = NotifyType.DeviceStateChanged;
             // Channel -1 and UNDEFINED mark a message not yet filled in.
-            Device = new HardwareDescriptor() { Channel = -1 };
+            Device = new HardwareDescriptor() { Channel = Constants.SYSTEM_ID_UNDEFINED };
             DeviceState = DeviceConnectionState.UNDEFINED;
         }
 

@@ -33,7 +33,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
             NotifyType = NotifyType.None;
             // The parameterless form uses -1, while the property initializer gives 0; the
             // constructor body runs later and wins.
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             Entries = new Dictionary<DateTime, InspectionVehicleInfo>();
         }
     }

@@ -24,7 +24,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public SearchInHistoryTableResponse() : base(MessageType.SearchInHistoryTableResponse, "0", DateTime.Now)
         {
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             SearchedEntries = new List<HistoryTableEntry>();
         }
 

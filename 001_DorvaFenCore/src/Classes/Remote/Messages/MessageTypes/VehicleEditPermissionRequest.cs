@@ -31,7 +31,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
         public VehicleEditPermissionRequest() : base(MessageType.VehicleEditPermissionRequest, "0", DateTime.Now)
         {
             // -1 and MinValue mark an unset request before deserialization.
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             EntryDateTime = DateTime.MinValue;
         }
 

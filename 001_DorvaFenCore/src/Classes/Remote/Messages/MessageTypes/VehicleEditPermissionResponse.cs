@@ -38,7 +38,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public VehicleEditPermissionResponse() : base(MessageType.VehicleEditPermissionResponse, "0", DateTime.Now)
         {
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             EntryDateTime = DateTime.MinValue;
             Status = VehicleEditPermissionStatus.None;
         }

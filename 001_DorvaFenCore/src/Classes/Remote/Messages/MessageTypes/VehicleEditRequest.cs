@@ -54,7 +54,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public VehicleEditRequest() : base(MessageType.VehicleEditRequest, "0", DateTime.Now)
         {
-            Channel = -1;
+            Channel = Constants.SYSTEM_ID_UNDEFINED;
             EntryDateTime = DateTime.MinValue;
             RowIndx = 0;
             OldVehicleInfo = new InspectionVehicleInfo();

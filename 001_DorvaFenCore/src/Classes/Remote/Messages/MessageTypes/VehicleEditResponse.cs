@@ -32,7 +32,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public VehicleEditResponse() : base(MessageType.VehicleEditResponse, "0", DateTime.Now)
         {
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             Message = String.Empty;
             Status = VehicleEditStatus.None;
             VehicleInfoSet = new InspectionVehicleInfo();

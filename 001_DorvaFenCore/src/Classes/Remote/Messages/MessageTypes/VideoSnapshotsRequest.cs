@@ -51,9 +51,9 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
         public VideoSnapshotsRequest() : base(MessageType.VideoSnapshotsRequest, "0", DateTime.Now)
         {
             // -1 on ids and indexes marks an unset request until deserialization fills them.
-            SystemId = -1;
-            ReqFrameIdx = -1;
-            CurrFrameIdx = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
+            ReqFrameIdx = Constants.UNDEFINED_FRAME_IDX;
+            CurrFrameIdx = Constants.UNDEFINED_FRAME_IDX;
             ViewIdx = -1;
             EntryDateTime = DateTime.MinValue;
             Options = 0;

@@ -35,7 +35,7 @@ namespace DorvaFen.Core.Classes.Remote.Messages.MessageTypes
 
         public VideoSnapshotsResponse() : base(MessageType.VideoSnapshotsResponse, "0", DateTime.Now)
         {
-            SystemId = -1;
+            SystemId = Constants.SYSTEM_ID_UNDEFINED;
             Snapshots = new VideoSnapshots();
             // new DateTime() equals DateTime.MinValue, the same unset marker the request uses.
             EntryDateTime = new DateTime();
