@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using DorvaFen.Core.Classes.Remote;
 
 namespace DorvaFen.Core.Classes.Serialization
 {
@@ -162,7 +163,7 @@ namespace DorvaFen.Core.Classes.Serialization
                 property.SetValue(result, propertyValue);
                 // Moves past the field body plus its length prefix. With 4 bytes read, the next
                 // field starts 8 bytes later.
-                lastIndex += bytesRead + 4;
+                lastIndex += bytesRead + Constants.SER_FIELD_LENGTH;
             }
 
             return result;

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 using DorvaFen.Core.Classes.Helpers;
+using DorvaFen.Core.Classes.Remote;
 
 namespace DorvaFen.Core.Classes.Serialization
 {
@@ -77,18 +78,18 @@ namespace DorvaFen.Core.Classes.Serialization
 		/// <param name="propLength">length of the byte subarray to be returned</param>
 		public static byte[] GetFieldData(this byte[] data, int fieldDataStartIndx, out int propLength)
 		{
-			byte[] buff = new byte[4];
+			byte[] buff = new byte[Constants.SER_FIELD_LENGTH];
 			// Each field is a 4-byte little-endian length followed by that many bytes. Fewer than
 			// 4 bytes left at the start index makes Array.Copy throw.
-			Array.Copy(data, fieldDataStartIndx, buff, 0, 4);
+			Array.Copy(data, fieldDataStartIndx, buff, 0, Constants.SER_FIELD_LENGTH);
 			propLength = ConvertToInt(buff);
 			// Rejects negative lengths and lengths running past the buffer, so a corrupt prefix
 			// fails here and not inside Array.Copy. At start 10 in a 30-byte buffer, at most 30 -
 			// 10 - 4 = 16 bytes may follow.
-			if (propLength < 0 || propLength > data.Length - fieldDataStartIndx - 4)
+			if (propLength < 0 || propLength > data.Length - fieldDataStartIndx - Constants.SER_FIELD_LENGTH)
 				throw new SerializationException("Field length exceeds the available data!");
 			byte[] value = new byte[propLength];
-			Array.Copy(data, fieldDataStartIndx + 4, value, 0, propLength);
+			Array.Copy(data, fieldDataStartIndx + Constants.SER_FIELD_LENGTH, value, 0, propLength);
 
 			return value;
 		}
@@ -101,7 +102,7 @@ namespace DorvaFen.Core.Classes.Serialization
 		public static int ChangeStartPosition(this MemoryStream stream)
 		{
 			int dataStartPosition = (int)stream.Position;
-			stream.Position += 4; //for length
+			stream.Position += Constants.SER_FIELD_LENGTH; //for length
 			return dataStartPosition;
 		}
 
@@ -110,7 +111,7 @@ namespace DorvaFen.Core.Classes.Serialization
 			long curPosition = stream.Position;
 			// The reserved 4 bytes are excluded, so the length covers only the payload. A slot
 			// reserved at 10 with the stream now at 30 gives 30 - 4 - 10 = 16.
-			int length = (int)curPosition - 4 - dataStartPosition;
+			int length = (int)curPosition - Constants.SER_FIELD_LENGTH - dataStartPosition;
 			byte[] data = TypesBinarySerialization.ConvertToByteArray(length);
 			// The position is moved back to patch the reserved slot and then restored, so later
 			// writes continue after the payload.
@@ -141,9 +142,9 @@ namespace DorvaFen.Core.Classes.Serialization
 		#region Deserializer
 		public static List<T> DeserializeGeneric<T>(List<T> list, byte[] buffer)
 		{
-			byte[] lenth = new byte[4] { 0, 0, 0, 0 };
+			byte[] lenth = new byte[Constants.SER_FIELD_LENGTH];
 
-			Array.Copy(buffer, 0, lenth, 0, 4);
+			Array.Copy(buffer, 0, lenth, 0, Constants.SER_FIELD_LENGTH);
 
 			int listLength = ConvertToInt(lenth);
 			if (listLength == 0) return new List<T>();
@@ -151,12 +152,12 @@ namespace DorvaFen.Core.Classes.Serialization
 			// Capacity is capped by the bytes actually present, since every item needs at least
 			// its 4-byte length prefix. A header claiming a million items in a 44-byte buffer
 			// reserves only (44 - 4) / 4 = 10 slots.
-			List<T> deserializedList = new List<T>() { Capacity = Math.Max(0, Math.Min(listLength, (buffer.Length - 4) / 4)) };
+			List<T> deserializedList = new List<T>() { Capacity = Math.Max(0, Math.Min(listLength, (buffer.Length - Constants.SER_FIELD_LENGTH) / Constants.SER_FIELD_LENGTH)) };
 
 			Type itemType = typeof(T);
 			bool isSupportedType = SupportedTypes.Contains(itemType);
 
-			int i = 4;
+			int i = Constants.SER_FIELD_LENGTH;
 			// The loop runs until the buffer is used up, not for the count in the header. The
 			// count only decides the empty case and the initial capacity.
 			while (i < buffer.Length)
@@ -182,7 +183,7 @@ namespace DorvaFen.Core.Classes.Serialization
 				itemData = item;
 
 				//increase record size
-				i += (fieldDataLength + 4);
+				i += (fieldDataLength + Constants.SER_FIELD_LENGTH);
 
 				deserializedList.Add(itemData);
 			}
@@ -195,9 +196,9 @@ namespace DorvaFen.Core.Classes.Serialization
 
 		public static Dictionary<K, V> DeserializeGeneric<K, V>(Dictionary<K, V> dictionary, byte[] buffer)
 		{
-			byte[] lenth = new byte[4] { 0, 0, 0, 0 };
+			byte[] lenth = new byte[Constants.SER_FIELD_LENGTH];
 
-			Array.Copy(buffer, 0, lenth, 0, 4);
+			Array.Copy(buffer, 0, lenth, 0, Constants.SER_FIELD_LENGTH);
 
 			int dictionaryLength = ConvertToInt(lenth);
 			if (dictionaryLength == 0) return new Dictionary<K, V>();
@@ -210,7 +211,7 @@ namespace DorvaFen.Core.Classes.Serialization
 			bool keyTypeIsSupported = SupportedTypes.Contains(keyType);
 			bool valueTypeIsSupported = SupportedTypes.Contains(valueType);
 
-			int i = 4;
+			int i = Constants.SER_FIELD_LENGTH;
 			while (i < buffer.Length)
 			{
 				//instance of K
@@ -231,7 +232,7 @@ namespace DorvaFen.Core.Classes.Serialization
 				newKey = key;
 
 				//increase record size
-				i += (keyFieldDataLength + 4);
+				i += (keyFieldDataLength + Constants.SER_FIELD_LENGTH);
 
 				//instance of V
 				ConstructorInfo valueTypeConstructor = valueType.GetConstructor(Type.EmptyTypes);
@@ -251,7 +252,7 @@ namespace DorvaFen.Core.Classes.Serialization
 				newValue = value;
 
 				//increase record size
-				i += (valueFieldDataLength + 4);
+				i += (valueFieldDataLength + Constants.SER_FIELD_LENGTH);
 
 				// A repeated key in the data makes Dictionary.Add throw. The buffer must therefore
 				// come from a dictionary with unique keys.
