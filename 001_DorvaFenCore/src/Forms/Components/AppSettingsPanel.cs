@@ -2,6 +2,7 @@ using DorvaFen.Core.Classes.Auth;
 using DorvaFen.Core.Classes.Events.GUI;
 using DorvaFen.Core.Classes.Hasp;
 using DorvaFen.Core.Classes.Inspection;
+using DorvaFen.Core.Classes.Remote;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -238,15 +239,15 @@ namespace DorvaFen.Core.Forms.Components
                 this.SystemDescriptionRequested?.Invoke(this, captions);
                 // A button is enabled only when its channel exists. Its caption may still be
                 // replaced even when disabled.
-                this.firstSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(1);
-                if (captions.ContainsKey(1))
+                this.firstSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(Constants.FIRST_SYSTEM_ID);
+                if (captions.ContainsKey(Constants.FIRST_SYSTEM_ID))
                 {
-                    this.firstSystemServiceModeButton.Text = captions[1];
+                    this.firstSystemServiceModeButton.Text = captions[Constants.FIRST_SYSTEM_ID];
                 }
-                this.secondSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(2);
-                if (captions.ContainsKey(2))
+                this.secondSystemServiceModeButton.Enabled = args.ExistingChannels.Contains(Constants.SECOND_SYSTEM_ID);
+                if (captions.ContainsKey(Constants.SECOND_SYSTEM_ID))
                 {
-                    this.secondSystemServiceModeButton.Text = captions[2];
+                    this.secondSystemServiceModeButton.Text = captions[Constants.SECOND_SYSTEM_ID];
                 }
             }
         }
@@ -297,11 +298,11 @@ namespace DorvaFen.Core.Forms.Components
             }
             else if (sender == this.firstSystemServiceModeButton)
             {
-                this.SystemServiceRequested?.Invoke(this, 1);
+                this.SystemServiceRequested?.Invoke(this, Constants.FIRST_SYSTEM_ID);
             }
             else if (sender == this.secondSystemServiceModeButton)
             {
-                this.SystemServiceRequested?.Invoke(this, 2);
+                this.SystemServiceRequested?.Invoke(this, Constants.SECOND_SYSTEM_ID);
             }
             else if (sender == this.clearHistoryButton)
             {
