@@ -475,7 +475,7 @@ namespace DorvaFen.Remote.Interface.Client
                 _worker.SendMessageToStream(req);
             }
 
-            public void SendCameraCapabilitiesRequest(int channel = -1, int cameraId = -1)
+            public void SendCameraCapabilitiesRequest(int channel = Constants.SYSTEM_ID_UNDEFINED, int cameraId = -1)
             {
                 CameraCapabilitiesRequest req = new CameraCapabilitiesRequest(_id, DateTime.Now, channel, cameraId);
                 _worker.SendMessageToStream(req);
